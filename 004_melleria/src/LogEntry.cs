@@ -1,5 +1,4 @@
 using System;
-using Eos.Development.Utils.TimeStamp;
 
 namespace melleria
 {

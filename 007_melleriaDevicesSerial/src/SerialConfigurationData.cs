@@ -623,20 +623,20 @@ namespace melleria.Devices.Serial
     #region " EventArgSettingsUpdated : System.EventArgs "
     public class EventArgSettingsUpdated : EventArgs
     {
-		SerialSetting _Source;
-		SerialSetting _Target;
+		SerialSettingsDataEntry _Source;
+		SerialSettingsDataEntry _Target;
 
-		public SerialSetting Source
+		public SerialSettingsDataEntry Source
 		{
 			get { return _Source; }
 		}
 
-		public SerialSetting Target
+		public SerialSettingsDataEntry Target
 		{
 			get { return _Target; }
 		}
 
-		public EventArgSettingsUpdated(SerialSetting Source, SerialSetting Target)
+		public EventArgSettingsUpdated(SerialSettingsDataEntry Source, SerialSettingsDataEntry Target)
 		{
 			_Source = Source;
 			_Target = Target;
