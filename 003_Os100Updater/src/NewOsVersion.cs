@@ -124,6 +124,7 @@ namespace Os100Updater
             {
                 return false;
             }
+            _Version = v;
 
             _HasNewVersion = true;
             return true;
