@@ -18,7 +18,7 @@ namespace melleria.Os32PlugIns
       get { return mName; }
     }
 
-    private melleria.Os32PlugIns.UnitInfo.SerialConfigBase _SerialConfig = null;
+    private melleria.Devices.Serial.SerialConfigData _SerialConfig = null;
 
     /// <summary>
     /// Übernimmt der Geräteinformationen aus der Geräte XML Datei.
@@ -27,7 +27,7 @@ namespace melleria.Os32PlugIns
     /// werden.
     /// </summary>
     /// <param name="Source">Geräteinformationsklasse</param>
-    public void SetSerialConfig(melleria.Os32PlugIns.UnitInfo.SerialConfigBase Source)
+    public void SetSerialConfig(melleria.Devices.Serial.SerialConfigData Source)
     {
       this._SerialConfig = Source;
 
@@ -36,7 +36,7 @@ namespace melleria.Os32PlugIns
       {
         // Assumes ConfigLists holds a "Baudrates" entry once a config is set. The list order
         // defines the codes, so "9600,19200" makes 19200 give 1.
-        sData = this._SerialConfig.ConfigLists.Configs["Baudrates"].Values;
+        sData = this._SerialConfig.ConfigDataLists.Configs["Baudrates"].Values;
         aBaudRates = sData.Split(',');
       }
       else

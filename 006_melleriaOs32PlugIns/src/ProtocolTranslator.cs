@@ -1,4 +1,5 @@
 using System;
+using melleria.Devices.Serial;
 
 namespace melleria.Os32PlugIns
 {
@@ -39,7 +40,7 @@ namespace melleria.Os32PlugIns
         /// Sets the config that later Baud and SerialSettings calls use to choose their table.
         /// Passing null clears it, and they fall back to the default tables.
         /// </summary>
-        public void SetSerialConfig(UnitInfo.SerialConfigBase Source)
+        public void SetSerialConfig(SerialConfigData Source)
         {
             _SerialConfig = Source;
             string Buffer = "";
@@ -47,14 +48,14 @@ namespace melleria.Os32PlugIns
             {
                 // Throws if the config has no "Baudrates" entry. The list is split on commas only,
                 // so spaces around the values are kept.
-                Buffer = _SerialConfig.ConfigLists.Configs["Baudrates"].Values;
+                Buffer = _SerialConfig.ConfigDataLists.Configs["Baudrates"].Values;
                 aBaudRates = Buffer.Split(new char[] { ',' });
             }
             else
                 aBaudRates = null;
         }
 
-        private UnitInfo.SerialConfigBase _SerialConfig = null;
+        private SerialConfigData _SerialConfig = null;
 
         private string[] aBaudRates = null;
 
@@ -73,7 +74,7 @@ namespace melleria.Os32PlugIns
         /// code is outside that series' table. For example, code 7 on ZP210_SERIES gives "9600",
         /// not an error.
         /// </summary>
-        private string Baud(int Data, UnitInfo.SerialConfigBase SerialConfig)
+        private string Baud(int Data, SerialConfigData SerialConfig)
         {
             string Ret = "";
             string Default = "9600";
@@ -155,7 +156,7 @@ namespace melleria.Os32PlugIns
         /// The result has the form data bits, then parity, then stop bits. For example, code 6
         /// gives "8Even1": 8 data bits, even parity, 1 stop bit.
         /// </summary>
-        private string SerialSettings(int Data, UnitInfo.SerialConfigBase SerialConfig)
+        private string SerialSettings(int Data, SerialConfigData SerialConfig)
         {
             string Ret = "";
             string Default = "7Even1";

@@ -4,7 +4,7 @@ using System.Xml;
 using melleria.Os32PlugIns.UnitInfo;
 using melleria.PlugIn;
 using melleria.protocol.Lecom;
-using melleria.protocol.Lecom.LecomStandard;
+using static melleria.protocol.Lecom.LecomStandard;
 using melleria.Os32PlugIns.Wrapper;
 
 

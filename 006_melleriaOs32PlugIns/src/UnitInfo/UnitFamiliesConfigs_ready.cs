@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 
 using melleria.protocol.Lecom;
+using melleria.Devices.Serial;
 
 namespace melleria.Os32PlugIns.UnitInfo
 {
@@ -21,7 +22,7 @@ namespace melleria.Os32PlugIns.UnitInfo
 		private UnitFamilies mUnitFamilies;
 		private UnitFamiliesList mUnitFamiliesList;
 		private Adjust mAdjust;
-		private SerialConfigsBase _SerialConfigs;
+		private SerialConfigsDataList _SerialConfigs;
 
 		private string mFileName;
 		private string mPath; 
@@ -39,7 +40,7 @@ namespace melleria.Os32PlugIns.UnitInfo
 		public UnitFamilies                     UnitFamilies     { get { return mUnitFamilies; }     }
 		public UnitFamiliesList                 UnitFamiliesList { get { return mUnitFamiliesList; } }
 		public Adjust                           Adjust           { get { return mAdjust; }           }
-		public SerialConfigsBase                SerialConfigs    { get { return _SerialConfigs; }    }
+		public SerialConfigsDataList            SerialConfigs    { get { return _SerialConfigs; }    }
 
 		public string FileName { get {return mFileName;} set{mFileName = value;} }
 		public string Path     { get {return mPath;}     set{mPath = value;} }
@@ -70,7 +71,7 @@ namespace melleria.Os32PlugIns.UnitInfo
 			mUnitFamilies     = new UnitFamilies((object)this);
 			mUnitFamiliesList = new UnitFamiliesList((object)this);
 			mAdjust           = new Adjust((object)this);
-			_SerialConfigs    = new SerialConfigsBase((object)this);
+			_SerialConfigs    = new SerialConfigsDataList((object)this);
 		} 
 		#endregion
 
@@ -137,7 +138,7 @@ namespace melleria.Os32PlugIns.UnitInfo
 			// This runs after the loop, so member lists are linked whether SerialConfigs comes
 			// before or after Unit_Families_List in the file. Configs are matched by name, and one
 			// without a list entry gets an empty member string.
-			foreach(SerialConfigBase scb in _SerialConfigs.SerialConfigs.Values)
+			foreach(SerialConfigData scb in _SerialConfigs.SerialConfigs.Values)
 			{
 				if(mUnitFamiliesList.Children.ContainsKey(scb.Name))
 				{

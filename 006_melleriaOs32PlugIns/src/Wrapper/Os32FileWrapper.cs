@@ -6,9 +6,9 @@ using melleria.protocol;
 using melleria.PlugIn;
 using melleria.Os32PlugIns.UnitInfo;
 using melleria.protocol.Lecom;
-using melleria.protocol.Lecom.LecomStandard;
+using static melleria.protocol.Lecom.LecomStandard;
 using melleria.Messaging;
-using melleria.melleria.Messaging;
+using melleria.Devices.Serial;
 
 
 namespace melleria.Os32PlugIns.Wrapper
@@ -79,7 +79,7 @@ namespace melleria.Os32PlugIns.Wrapper
         /// A null Settings is ignored. Otherwise the translator gets the serial settings first, and
         /// then the configuration name is sent to the device as an admin message.
         /// </summary>
-        public void SetSerialSettings(SerialConfigBase Settings)
+        public void SetSerialSettings(SerialConfigData Settings)
         {
             if (Settings != null)
             {
@@ -838,6 +838,29 @@ namespace melleria.Os32PlugIns.Wrapper
         }
         #endregion struct sResultStringWithTimeLog
 
+        #region struct sResultByteArrayWithTimeLog
+        /// <summary>
+        /// Like sResultByteArray, with the time stamp of the sent message.
+        /// </summary>
+        public struct sResultByteArrayWithTimeLog
+        {
+            public int Result;
+            public byte[] Value;
+            public string ErrorText;
+            public TimeStamp LogTime;
+        }
+        #endregion struct sResultByteArrayWithTimeLog
+
+        #region struct sResultIntWithTimeLog
+        public struct sResultIntWithTimeLog
+        {
+            public int Result;
+            public int Value;
+            public string ErrorText;
+            public TimeStamp LogTime;
+        }
+        #endregion struct sResultIntWithTimeLog
+
         #region public Read Byte Array
 
         /// <summary>
@@ -1372,6 +1395,40 @@ namespace melleria.Os32PlugIns.Wrapper
             return ret;
         }
 
+        /// <summary>
+        /// The large byte read, with the time stamp of the sent message as in the string read with
+        /// time log.
+        /// </summary>
+        private int Read(UnitId Source, LecomStandard.Code Code, out sResultByteArrayWithTimeLog Response, int BufferLength)
+        {
+            int ret = -1;
+            Response = new sResultByteArrayWithTimeLog();
+            Response.Value = new byte[1];
+            Response.ErrorText = "";
+            Response.LogTime = null;
+            try
+            {
+                ReadLarge readmessage = new ReadLarge(Source, Code, BufferLength);
+                MessageBase sendmsg = new MessageBase(eMessagePriority.Normal, "serial", "", readmessage, GetNextMessageId());
+                MessageBase rxmsg = new MessageBase();
+                Response.LogTime = sendmsg.LogTime;
+                if ((ret = SendAndWaitForResonse(sendmsg, out rxmsg)) < 0)
+                    return ret;
+                ResultData res = (ResultData)rxmsg.Data;
+                Response.ErrorText = res.ErrorText;
+                if (res.ErrorCode > 0)
+                {
+                    if (GetLargeData(res.Msg, out Response.Value))
+                        ret = 1;
+                }
+            }
+            catch
+            {
+                ret = -1;
+            }
+            return ret;
+        }
+
         public int Read(string Code, out string Value, int BufferLength)
         {
             lock (mLockObject)
@@ -1594,6 +1651,22 @@ namespace melleria.Os32PlugIns.Wrapper
                 // All result fields are filled by the call. The Value set in the null branch above
                 // is only used when the unit id is missing.
                 ret.Result = Read(mOsFilename, Code, out ret);
+                return ret;
+            }
+        }
+
+        public sResultByteArrayWithTimeLog ReadByteArrayWithTimeLog(LecomStandard.Code Code, int BufferLength)
+        {
+            lock (mLockObject)
+            {
+                sResultByteArrayWithTimeLog ret = new sResultByteArrayWithTimeLog();
+                if (mOsFilename == null)
+                {
+                    ret.Result = ErrorReporting.eError.WRONG_PARAMETER;
+                    ret.Value = null;
+                    return ret;
+                }
+                ret.Result = Read(mOsFilename, Code, out ret, BufferLength);
                 return ret;
             }
         }

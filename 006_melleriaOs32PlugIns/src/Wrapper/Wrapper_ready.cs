@@ -1,10 +1,8 @@
 using System;
 using melleria.protocol.Lecom;
 using melleria.Messaging;
-using melleria.SerialControl;
 using melleria.Os32PlugIns.Wrapper;
 
-using melleria.Os32PlugIns.MelleriaProtokoll;
 
 
 namespace melleria.Os32PlugIns.Wrapper
