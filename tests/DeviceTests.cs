@@ -108,6 +108,20 @@ namespace melleria.Tests
         }
 
         [Fact]
+        public void ReadWithoutDeviceEndsWhenTheWrapperIsDisposed()
+        {
+            int Result = 0;
+            int Number;
+            System.Threading.Thread Reader = new System.Threading.Thread(() => Result = Wrapper.Read("01", out Number));
+            Reader.Start();
+
+            Assert.False(Reader.Join(300));
+            Wrapper.Dispose();
+            Assert.True(Reader.Join(2000));
+            Assert.Equal(-1, Result);
+        }
+
+        [Fact]
         public void FamilyFileSetsTheSerialConfiguration()
         {
             UnitFamiliesConfiguration Families = new UnitFamiliesConfiguration();

@@ -420,7 +420,7 @@ namespace melleria.Os32PlugIns.Wrapper
         {
             AutoResetEvent evt = (AutoResetEvent)state;
 
-            while (mMailPipe.MailBoxIntern.IsEmpty && _startdisposing == false)
+            while (_startdisposing == false && mMailPipe.MailBoxIntern.IsEmpty)
                 System.Threading.Thread.Sleep(20);
             if (evt != null)
                 evt.Set();
