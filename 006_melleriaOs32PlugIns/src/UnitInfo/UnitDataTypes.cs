@@ -40,4 +40,11 @@ namespace melleria.Os32PlugIns.UnitInfo
         string Id { get; }
         string DefaultText { get; }
     }
+
+    public interface ITMCustomerData
+    {
+        string HW_Type { get; }
+        string HW_Option { get; }
+        string GroupName { get; }
+    }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using melleria.Os32.PlugInManager;
 using melleria.protocol.Lecom;
 using Lecom = melleria.protocol.Lecom.LecomStandard;
 #endregion
