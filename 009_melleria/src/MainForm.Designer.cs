@@ -142,7 +142,7 @@ namespace melleria
          this._ExternalToolHandler = new ExternalTools.ExternalToolHandler( this.toolStripMenuItemTools, this._os60ExternalTools.FullName );
          if( this._ExternalToolHandler.CheckDownloadTool( ) )
          {
-            ExternalTools.DownloadExtenalTools DownloadTool = this._ExternalToolHandler.DownloadTools;
+            ExternalTools.DownloadExternalTools DownloadTool = this._ExternalToolHandler.DownloadTools;
             DownloadTool.MenuItem = new ToolStripMenuItem( DownloadTool.MenuEntry );
             DownloadTool.EnabledChanged += ChildMenuEnabledChanged;
             DownloadTool.VisibleChanged += ChildMenuVisibleChanged;
@@ -372,7 +372,7 @@ namespace melleria
          if( string.IsNullOrEmpty( Unit ) )
          {
             this.toolStripMenuItemTools.DropDownItems.Clear( );
-            ExternalTools.DownloadExtenalTools DownloadTool = this._ExternalToolHandler.DownloadTools;
+            ExternalTools.DownloadExternalTools DownloadTool = this._ExternalToolHandler.DownloadTools;
             DownloadTool.MenuItem = new ToolStripMenuItem( DownloadTool.MenuEntry );
             DownloadTool.EnabledChanged += ChildMenuEnabledChanged;
             DownloadTool.VisibleChanged += ChildMenuVisibleChanged;
@@ -618,7 +618,7 @@ namespace melleria
                {
                   os32Interface.PreStartUpdateTool( Tool );
                }
-               else if( Tool is ExternalTools.DownloadExtenalTools )
+               else if( Tool is ExternalTools.DownloadExternalTools )
                {
                   os32Interface.PreStartDownloadExternalTool( Tool );
                }
