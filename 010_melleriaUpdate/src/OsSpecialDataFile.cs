@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Xml;
-using melleria.XmlHelper;
-using melleria.Update.DataFile;
 
 namespace melleria.Update 
 {

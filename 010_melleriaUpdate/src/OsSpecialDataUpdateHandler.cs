@@ -1,6 +1,5 @@
 using System.CodeDom;
 using System.Net.Sockets;
-using melleria.XmlHelper;
 
 
 namespace melleria.Update

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using melleria.Tools;
-using melleria.Devices.Document.OsSpecialData;
 
 namespace melleria.Update
 {

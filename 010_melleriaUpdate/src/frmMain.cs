@@ -12,6 +12,7 @@ using System.Security.Cryptography;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
+using melleria.Tools;
 
 
 namespace melleria.Update

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using System.Security.Principal;
 
 namespace melleria.Tools {
@@ -83,6 +84,19 @@ namespace melleria.Tools {
         #endregion
 
 
+        // =====================================================================
+        #region WinAPI
+
+        /// <summary>
+        /// Calls into user32.dll. Where that library is missing (Mono on Linux), a call throws
+        /// DllNotFoundException, which the caller's own error handling takes.
+        /// </summary>
+        public static class WinAPIWrapper {
+            [DllImport("user32.dll", CharSet = CharSet.Auto)]
+            public static extern IntPtr SendMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+        }
+
+        #endregion
     }
 
 }
