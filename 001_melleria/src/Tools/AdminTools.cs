@@ -88,8 +88,8 @@ namespace melleria.Tools {
         #region WinAPI
 
         /// <summary>
-        /// Calls into user32.dll. Where that library is missing (Mono on Linux), a call throws
-        /// DllNotFoundException, which the caller's own error handling takes.
+        /// Calls into user32.dll. Mono on Linux maps it to libMonoSupportW, whose SendMessage only
+        /// prints the call; where no library answers, the call throws DllNotFoundException.
         /// </summary>
         public static class WinAPIWrapper {
             [DllImport("user32.dll", CharSet = CharSet.Auto)]
