@@ -1451,8 +1451,15 @@ namespace melleria.Update
                             }
                         }
 
-                        // Pop throws when every entry was filtered out because it needs admin
-                        // rights. That exception is not caught in this handler.
+                        // Without administrator rights every entry may have been skipped; the run
+                        // then ends as it does for an empty list.
+                        if(_UpdateWorkingList.Count == 0)
+                        {
+                            AddNewUserInfo("--> No Update informations");
+                            AddNewUserInfo("--> To close click on the >Exist< button please. ");
+
+                            return;
+                        }
                         _CurrentUpdateEntry = _UpdateWorkingList.Pop();
                         if(StartPreparationOfNextUpdateEntry() == false)
                             return;
