@@ -1,3 +1,4 @@
+extern alias Os100;
 using System;
 using System.IO;
 using System.Net;
@@ -5,7 +6,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using Os100Updater;
+using Os100::Os100Updater;
 using Xunit;
 
 namespace melleria.Tests
