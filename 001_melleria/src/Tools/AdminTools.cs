@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using System.Security.Principal;
 
 namespace melleria.Tools {
@@ -83,6 +84,19 @@ namespace melleria.Tools {
         #endregion
 
 
+        // =====================================================================
+        #region WinAPI
+
+        /// <summary>
+        /// Calls into user32.dll. Mono on Linux maps it to libMonoSupportW, whose SendMessage only
+        /// prints the call; where no library answers, the call throws DllNotFoundException.
+        /// </summary>
+        public static class WinAPIWrapper {
+            [DllImport("user32.dll", CharSet = CharSet.Auto)]
+            public static extern IntPtr SendMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+        }
+
+        #endregion
     }
 
 }
