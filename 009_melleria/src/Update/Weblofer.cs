@@ -123,7 +123,7 @@ namespace melleria.Update
     /// <summary>
     /// The stream is not passed on; it is already closed when this runs.
     /// </summary>
-    void OnDownloadEnd(Stream destStream)
+    void OnDownloadEnd(Stream destStream, bool IsCancelAsync)
     {
       if (DownloadEnd != null)
         DownloadEnd(this, new EventArgs());
@@ -338,13 +338,13 @@ namespace melleria.Update
     }
 
 
-    void OnDownloadEnd(Stream destStream)
+    void OnDownloadEnd(Stream destStream, bool IsCancelAsync)
     {
       // Closed before the end callback, so handlers get a closed stream.
       destStream.Close();
 
       if (_DownloadEnd != null)
-        _DownloadEnd(destStream);
+        _DownloadEnd(destStream, IsCancelAsync);
     }
 
 
