@@ -93,6 +93,10 @@ namespace melleria.DownloadTool
                 _Source.Logging = _Logging;
                 if (!_Source.LoadConfigFile(list))
                     return "The tool list " + list.FullName + " cannot be read";
+                // A tool whose folder is missing got no file check while loading.
+                foreach (ToolGroup group in _Source.ToolList.List.Values)
+                    foreach (Tool tool in group.List.Values)
+                        tool.CheckFile();
                 return "Tool list: " + list.FullName;
             }
             _WebLoader = new WebLoader(Application.StartupPath, active.SourceDirectory, _DownloadDir, _TempDir);
