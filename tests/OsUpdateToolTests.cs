@@ -99,7 +99,7 @@ namespace melleria.Tests
             ManualResetEvent done = new ManualResetEvent(false);
             Stream received = null;
             FileStream stream = new FileStream(file, FileMode.Create, FileAccess.Write);
-            WebDownload web = new WebDownload(null, (s, e) => { received = e.DestStream; done.Set(); }, null, null);
+            Update.WebDownload web = new Update.WebDownload(null, (s, e) => { received = e.DestStream; done.Set(); }, null, null);
             web.DownloadAsync(url, stream, 1024);
             Assert.True(done.WaitOne(20000));
             stream.Close();
