@@ -43,7 +43,7 @@ namespace melleria.Tests
         /// Serves the files of a folder over HTTP on a free port of 127.0.0.1 (GET and HEAD; 404
         /// for a missing file).
         /// </summary>
-        static HttpListener Serve(string folder, out string url)
+        internal static HttpListener Serve(string folder, out string url)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

@@ -8,7 +8,6 @@ using System.Diagnostics;
 using melleria.PlugIn;
 using melleria.Os32PlugIns;
 
-using Threading;
 
 namespace melleria
 {
@@ -116,6 +115,7 @@ namespace melleria
          while( this.os32Interface.StatusStripItems.Count > 0 )
          {
             ToolStripItem TSItem = this.os32Interface.StatusStripItems[ 0 ];
+            this.os32Interface.StatusStripItems.Remove( TSItem ); // Mono's Add keeps it in its old strip
             this.statusStrip.Items.Add( TSItem );
             if( TSItem.GetType( ).Name == "ToolStripStatusLabel" )
             {
@@ -127,6 +127,7 @@ namespace melleria
          this.os32Interface.InitShowEditorTool( new Action<UserControl>( this.ShowTool ) );
 
          this.menuStrip.Items.Insert( 1, this.os32Interface.MenuDevice );
+         this.os32Interface.MenuDevice.DropDownItems.AddRange( new ToolStripItem[] { this.toolStripSeparator9, this.toolStripMenuItemAutoConnect, this.toolStripMenuItemOffine } );
          this.menuStrip.Items.Insert( 2, this.os32Interface.MenuMonitor );
          ToolStripMenuItem MenuFile = this.os32Interface.MenuUnitFile;
          int pos = this.AddMenues( 0, this.fileToolStripMenuItem, MenuFile );

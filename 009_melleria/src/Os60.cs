@@ -656,9 +656,9 @@ namespace melleria
             if (AuthorityAndPath.Length == 0)
                 return false;
 
-            // The scheme split uses the text left of '?', not AuthorityAndPath. Only the first two
-            // ':' pieces are used.
-            string[] x3 = SchemeAndAuthority.Split(cSchemeDelimeter[0]);
+            // The scheme split uses the text left of '?', not AuthorityAndPath. It splits at the
+            // first ':' only, so a port stays with the authority.
+            string[] x3 = SchemeAndAuthority.Split(new char[] { cSchemeDelimeter[0] }, 2);
 
             if (x3.Length == 1)
             {

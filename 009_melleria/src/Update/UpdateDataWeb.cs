@@ -169,7 +169,7 @@ namespace melleria.Update
         {
             if (url.AbsolutePath.EndsWith(filename))
             {
-                string RootUri = url.Scheme + "://" + url.Host;
+                string RootUri = url.Scheme + "://" + url.Authority;
                 for (int k = 0; k < url.Segments.Length - 1; k++) { RootUri += url.Segments[k]; }
                 return new Uri(RootUri);
             }

@@ -12,7 +12,8 @@ namespace melleria.Update
   {
     IsOlder       = -1,
     SameAge       =  0,
-    IsYounger     =  1
+    IsYounger     =  1,
+    Undefined     =  2
   }
 
 

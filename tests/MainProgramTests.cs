@@ -1,0 +1,122 @@
+extern alias Os60;
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using Os60::melleria.Update;
+using Company = Os60::melleria.Company;
+using MainForm = Os60::melleria.MainForm;
+using Xunit;
+
+namespace melleria.Tests
+{
+    /// <summary>
+    /// The main program Os60: its window with the tools menu, its company settings and the
+    /// documents update.
+    /// </summary>
+    public class MainProgramTests
+    {
+        static readonly string Scratch = Path.Combine(Path.GetTempPath(), "MainProgramTests");
+
+        static void WaitFor(Func<bool> Done)
+        {
+            for (int i = 0; i < 500 && !Done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        static ToolStripItem Item(ToolStrip Strip, string Text)
+        {
+            return Strip.Items.Cast<ToolStripItem>().First(Entry => Entry.Text == Text);
+        }
+
+        static void WriteTool(string Folder, string Name, string UnitList)
+        {
+            Directory.CreateDirectory(Folder);
+            File.WriteAllText(Path.Combine(Folder, "Os60_ExternalTool.xml"), "<Os60><Tool Name=\"" + Name + "\" Program=\"t.sh\" MenuEntry=\"" + Name
+                + "\" UnitList=\"" + UnitList + "\" ActivationRequirement=\"\" PreCondition=\"\" PostCondition=\"\" Arguments=\"\" Verb=\"\" NeedAdminRight=\"false\" /></Os60>");
+        }
+
+        [Fact]
+        public void TheWindowBuildsItsToolsFromTheToolsFolderAndEnablesThoseOfTheConnectedUnit()
+        {
+            string Tools = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Os60", "ExternalTools");
+            WriteTool(Path.Combine(Tools, "ForZP210"), "For ZP210", "DS230, ZP210");
+            WriteTool(Path.Combine(Tools, "ForDS230"), "For DS230", "DS230");
+
+            using (MainForm Window = new MainForm())
+            {
+                Window.Show();
+                ToolStripMenuItem Menu = (ToolStripMenuItem)Item(Window.MainMenuStrip, "Tools");
+                WaitFor(() => Item(Menu.DropDown, "For ZP210").Enabled);
+
+                Assert.Equal(new[] { "File", "Device", "Tools", "Help" }, Window.MainMenuStrip.Items.Cast<ToolStripItem>().Where(Entry => Entry.Visible).Select(Entry => Entry.Text));
+                Assert.True(Item(Menu.DropDown, "For ZP210").Enabled);
+                Assert.False(Item(Menu.DropDown, "For DS230").Enabled);
+                StatusStrip Status = Window.Controls.OfType<StatusStrip>().Single();
+                Assert.Equal("Unit: ZP210-01", Status.Items[0].Text);
+                Assert.Equal("Firmware: V2.10", Status.Items[1].Text);
+            }
+            Directory.Delete(Tools, true);
+        }
+
+        [Fact]
+        public void ACompanySettingWithoutAllItsAttributesIsRefusedAndAnUpdateUrlKeepsItsPort()
+        {
+            XmlDocument Doc = new XmlDocument();
+            Doc.LoadXml("<Company CompanyId=\"07\" Name=\"N\" Address=\"A\" WebPage=\"www.example.org\" UpdateUrl=\"http://127.0.0.1:8009/docs/\" Picture=\"\" Icon=\"\" />");
+            Company Complete = new Company();
+
+            Assert.True(Complete.LoadXml(Doc.DocumentElement));
+            Assert.Equal("07", Complete.CompanyId);
+            Assert.Equal("http://127.0.0.1:8009/docs/", Complete.UpdateUrl.AbsoluteUri);
+            Assert.Equal("http://www.example.org", Complete.WebPage);
+
+            Doc.DocumentElement.RemoveAttribute("Icon");
+            Assert.False(new Company().LoadXml(Doc.DocumentElement));
+        }
+
+        [Fact]
+        public void TheDocumentsUpdateFetchesTheNewerDocumentOnly()
+        {
+            if (Directory.Exists(Scratch))
+                Directory.Delete(Scratch, true);
+            string Site = Path.Combine(Scratch, "site", "Data", "Docs");
+            string Target = Path.Combine(Scratch, "Os60", "Data", "Docs");
+            Directory.CreateDirectory(Site);
+            Directory.CreateDirectory(Target);
+            Directory.CreateDirectory(Path.Combine(Scratch, "exe", "Working"));
+            string List = "<Os60><Data><Docs DateOfRelease=\"{0}\"><File Name=\"A.txt\" DateOfRelease=\"{0}\" /><File Name=\"B.txt\" DateOfRelease=\"20200101\" /></Docs></Data></Os60>";
+            File.WriteAllText(Path.Combine(Site, "Os60FileListDocs.xml"), string.Format(List, "20240315"));
+            File.WriteAllText(Path.Combine(Site, "A.txt"), "new A");
+            File.WriteAllText(Path.Combine(Site, "B.txt"), "new B");
+            File.WriteAllText(Path.Combine(Target, "Os60FileListDocs.xml"), string.Format(List, "20230101"));
+            File.WriteAllText(Path.Combine(Target, "A.txt"), "old A");
+            File.WriteAllText(Path.Combine(Target, "B.txt"), "old B");
+
+            string Url;
+            HttpListener Server = DownloadToolTests.Serve(Path.Combine(Scratch, "site"), out Url);
+
+            using (frmUpdate Update = new frmUpdate())
+            {
+                Update.InitConfigParameterList(new Uri(Url + "/"), new DirectoryInfo(Path.Combine(Scratch, "exe")), new DirectoryInfo(Path.Combine(Scratch, "Os60")));
+                Update.SetUpdateConfiguration(eUpdateConfiguration.eDocumentenUpdate);
+                Update.Show();
+                ToolStrip Bar = (ToolStrip)Update.Controls.Find("toolStrip", true).Single();
+                Bar.Items["toolStripButtonCheckforUpdates"].PerformClick();
+                WaitFor(() => Bar.Items["tsbtnDownloadNewer"].Enabled);
+                Bar.Items["tsbtnDownloadNewer"].PerformClick();
+                WaitFor(() => File.ReadAllText(Path.Combine(Target, "Os60FileListDocs.xml")).Contains("20240315"));
+            }
+            Server.Stop();
+
+            Assert.Equal("new A", File.ReadAllText(Path.Combine(Target, "A.txt")));
+            Assert.Equal("old B", File.ReadAllText(Path.Combine(Target, "B.txt")));
+        }
+    }
+}
