@@ -7,7 +7,6 @@ using melleria.PlugIn;
 using melleria.protocol.Lecom;
 using melleria.Os32PlugIns.Wrapper;
 using melleria.Os32PlugIns.Input.Model;
-using melleria.Os32PlugIns.SafetyUnit;
 
 namespace melleria.Os32PlugIns.Input
 {

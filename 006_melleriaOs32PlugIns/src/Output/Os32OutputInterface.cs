@@ -161,9 +161,9 @@ namespace melleria.Os32PlugIns.Output
         /// </summary>
         ~Os32OutputInterface()
         {
-            // The finalizer calls Dispose. On that path the _disposed flag in Dispose(bool)
-            // prevents double cleanup, but control state may already be gone.
-            Dispose();
+            // A view that was never disposed: its controls may already be finalized, so only
+            // the base cleanup runs; the _disposed flag prevents a second one.
+            Dispose(false);
         }
         /// <summary>
         /// the destructor-short

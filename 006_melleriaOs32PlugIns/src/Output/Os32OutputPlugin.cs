@@ -328,9 +328,10 @@ namespace melleria.Os32PlugIns.Output
                 }
                 retVal = false;
             }
-            // Runs after the outputs are added, since Outputs.SetToSafetyUnit only reaches
-            // existing children.
+            // Runs after the outputs are added, since Outputs.SetToSafetyUnit and the bit types
+            // of Outputs.UnitFamily only reach existing children.
             mOutputs.SetToSafetyUnit(_IsSafetyUnit);
+            mOutputs.UnitFamily = unitFamily;
 
             return true;
         }

@@ -141,6 +141,10 @@ namespace melleria.Os32PlugIns
             AddPlugIn(_MenuDevice, "Unit information", UnitInfoView.Os32UnitInfoPlugin);
             // Further plug-ins: create the view, hand its plug-in the Scheduler if it takes one,
             // and AddPlugIn it to MenuDevice or MenuMonitor.
+            Input.Os32InputInterface InputView = new Input.Os32InputInterface();
+            InputView.Os32InputPlugin.Scheduler = _OSPlugIn.Scheduler;
+            AddPlugIn(_MenuDevice, "Inputs", InputView.Os32InputPlugin);
+            AddPlugIn(_MenuDevice, "Outputs", new Output.Os32OutputInterface().Os32OutputPlugin);
             _MenuMonitor.Visible = _MenuMonitor.HasDropDownItems;
 
             _OSPlugIn.ConnectionChanged += OSPlugIn_ConnectionChanged;
