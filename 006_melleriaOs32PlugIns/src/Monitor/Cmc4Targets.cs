@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using melleria.Update;
-using melleria.Cmc4;
-using melleria.Cmc4.Cmc4Data;
  
 namespace melleria.Os32PlugIns.Monitor
 {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Xml;
 
 using melleria.Controls.Util;
-using melleria.ParameterBinder;
 using melleria.PlugIn;
 using melleria.protocol.Lecom;
 using melleria.Os32PlugIns.Messaging;
