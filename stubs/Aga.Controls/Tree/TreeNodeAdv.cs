@@ -65,9 +65,10 @@ namespace Aga.Controls.Tree
     }
 
     /// <summary>
-    /// A column of the tree; node controls name it by its index in TreeViewAdv.Columns.
+    /// A column of the tree; node controls name it by its index in TreeViewAdv.Columns. A component,
+    /// so the views can dispose it.
     /// </summary>
-    public class TreeColumn
+    public class TreeColumn : System.ComponentModel.Component
     {
         public TreeColumn()
         {
