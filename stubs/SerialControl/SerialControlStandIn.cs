@@ -39,6 +39,7 @@ namespace melleria.SerialControl
         {
             public byte[] Value = new byte[0];
             public bool IsNumber;
+            public bool IsText;
             public int? Min;
             public int? Max;
         }
@@ -112,7 +113,10 @@ namespace melleria.SerialControl
                 Code.Value = Latin1.GetBytes(int.Parse(Node.GetAttribute("Number"), CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
             }
             else if (Node.HasAttribute("Text"))
+            {
+                Code.IsText = true;
                 Code.Value = Latin1.GetBytes(Node.GetAttribute("Text"));
+            }
             else if (Node.HasAttribute("Ints"))
             {
                 List<byte> Bytes = new List<byte>();
@@ -341,7 +345,8 @@ namespace melleria.SerialControl
             {
                 if (Code.IsNumber)
                     return Refused(Request.Code.Value);
-                Code.Value = Request.Bytes;
+                // A text sent as bytes ends at its first 0 byte, as in the unit.
+                Code.Value = Code.IsText ? Latin1.GetBytes(Latin1.GetString(Request.Bytes).Split('\0')[0]) : Request.Bytes;
             }
             else if (Request.Value != null)
             {

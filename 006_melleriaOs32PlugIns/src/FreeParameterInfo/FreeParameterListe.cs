@@ -448,9 +448,7 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
 
             // XML - Dateistruktur erzeugen
             XmlDeclaration xmldecl = _xmlDoc.CreateXmlDeclaration("1.0", "utf-8", "yes");
-            // The written tree is Os60/Unit/BasisParameters/ParameterList, while Load looks for
-            // Unit/FreeParameters/ParameterList/Menus, so a saved file will not load back through
-            // Load as it stands.
+            // The written tree is Os60/Unit/FreeParameters/ParameterList/Menus, the one Load reads.
             XmlNode RootNode = _xmlDoc.CreateElement("Os60");
 
             // Unit Element liste
@@ -460,7 +458,7 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
             Os60Unit.Attributes.Append(ErzeugeXmlAttribute(_xmlDoc, "Family", Identifier.Family));
 
             // Modul Element liste
-            XmlNode Os60Modul = _xmlDoc.CreateElement("BasisParameters");
+            XmlNode Os60Modul = _xmlDoc.CreateElement("FreeParameters");
 
             // ParameterList Element liste
             XmlNode List = _xmlDoc.CreateElement("ParameterList");

@@ -10,6 +10,8 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemLoad;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemWrite;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSave;
 
         private void InitializeComponent()
         {
@@ -20,6 +22,8 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
             this.contextMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.toolStripMenuItemLoad = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.toolStripMenuItemWrite = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemSave = new System.Windows.Forms.ToolStripMenuItem();
             this.imlLarge = new System.Windows.Forms.ImageList(this.components);
             this.contextMenuStrip.SuspendLayout();
             this.SuspendLayout();
@@ -60,6 +64,11 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
             // 
             // contextMenuStrip
             // 
+            this.contextMenuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripMenuItemLoad,
+            this.toolStripSeparator1,
+            this.toolStripMenuItemWrite,
+            this.toolStripMenuItemSave});
             this.contextMenuStrip.Name = "contextMenuStrip";
             this.contextMenuStrip.Size = new System.Drawing.Size(181, 54);
             // 
@@ -74,6 +83,20 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
             // 
             this.toolStripSeparator1.Name = "toolStripSeparator1";
             this.toolStripSeparator1.Size = new System.Drawing.Size(177, 6);
+            // 
+            // toolStripMenuItemWrite
+            // 
+            this.toolStripMenuItemWrite.Name = "toolStripMenuItemWrite";
+            this.toolStripMenuItemWrite.Size = new System.Drawing.Size(180, 22);
+            this.toolStripMenuItemWrite.Text = "Write Special Parameters => Unit";
+            this.toolStripMenuItemWrite.Click += new System.EventHandler(this.toolStripMenuItemWrite_Click);
+            // 
+            // toolStripMenuItemSave
+            // 
+            this.toolStripMenuItemSave.Name = "toolStripMenuItemSave";
+            this.toolStripMenuItemSave.Size = new System.Drawing.Size(180, 22);
+            this.toolStripMenuItemSave.Text = "Save Special Parameters => File";
+            this.toolStripMenuItemSave.Click += new System.EventHandler(this.toolStripMenuItemSave_Click);
             // 
             // imlLarge
             // 

@@ -231,11 +231,11 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
         /// The panel's model is updated first and the menus after it, so every item carries the
         /// current state before editing is unlocked or locked below.
         /// </summary>
-        public void UpdateUnitSafetyInformation(melleria.Os32PlugIns.Wrapper.SafetyUnitInformationMessage Msg)
+        public void UpdateUnitSafetyInformation(SafetyUnitInformationMessage Msg)
         {
             if (this.InvokeRequired)
             {
-                this.Invoke(new Action<melleria.Os32PlugIns.Wrapper.SafetyUnitInformationMessage>(UpdateUnitSafetyInformation), new object[] { Msg });
+                this.Invoke(new Action<SafetyUnitInformationMessage>(UpdateUnitSafetyInformation), new object[] { Msg });
                 return;
             }
 
@@ -590,6 +590,16 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
             // tree again through UpdateTree once the file has been read.
             UpdateTree(null);
             _Plugin.Load();
+        }
+
+        private void toolStripMenuItemWrite_Click(object sender, EventArgs e)
+        {
+            _Plugin.Write();
+        }
+
+        private void toolStripMenuItemSave_Click(object sender, EventArgs e)
+        {
+            _Plugin.Save();
         }
 
 

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 
-using melleria.BaseObject;
 using melleria.PlugIn;
 using melleria.Os32PlugIns.Wrapper;
 
@@ -479,14 +478,17 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
                 FreeParameterFamily ParFamily = _basisParameterFamilies.CurrentFamily;
                 if (ParFamily == null)
                 {
+                    mUserControl.HeadLineText = "Special Parameters: no definition for " + _UnitIdentifier.Family;
                     return;
                 }
 
                 FreeParameterFirmware ParFiltyp = ParFamily.CurrentBasisParameterFirmware;
                 if (ParFiltyp == null)
                 {
+                    mUserControl.HeadLineText = "Special Parameters: no definition for " + _UnitIdentifier.Family + " " + _UnitIdentifier.Firmware;
                     return;
                 }
+                mUserControl.HeadLineText = "Special Parameters";
 
                 string BeginText = "Start loading parameter file >" + ParFiltyp.FileInfo.Name + "<. Please wait ...";
                 string EndText = "Loading is finished.";
@@ -543,8 +545,29 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
             return Ok;
         }
 
+        /// <summary>
+        /// Queues writing all free parameters to the unit; the panel shows the written values as
+        /// transmitted.
+        /// </summary>
+        public void Write()
+        {
+            if (mScheduler != null)
+            {
+                mScheduler.Add(new Operation("writing free parameters", () => mParameterListe.WriteAll(),
+                    "Start writing the special parameters. Please wait ...", "Writing is finished.", "ERROR: Writing failed."));
+            }
+        }
 
-
-
+        /// <summary>
+        /// Queues saving the menus and values into the parameter file they were loaded from.
+        /// </summary>
+        public void Save()
+        {
+            if (mScheduler != null && mParameterListe.FileInformation != null)
+            {
+                mScheduler.Add(new Operation("saving parameter file", () => mParameterListe.Save(mParameterListe.FileInformation, _UnitIdentifier) ? 1 : 0,
+                    "Start saving parameter file >" + mParameterListe.FileInformation.Name + "<. Please wait ...", "Saving is finished.", "ERROR: Saving failed."));
+            }
+        }
     }
 }

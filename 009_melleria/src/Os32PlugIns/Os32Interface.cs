@@ -145,6 +145,17 @@ namespace melleria.Os32PlugIns
             InputView.Os32InputPlugin.Scheduler = _OSPlugIn.Scheduler;
             AddPlugIn(_MenuDevice, "Inputs", InputView.Os32InputPlugin);
             AddPlugIn(_MenuDevice, "Outputs", new Output.Os32OutputInterface().Os32OutputPlugin);
+            FreeParameterInfo.Os32FreeParameterInterface FreeParameterView = new FreeParameterInfo.Os32FreeParameterInterface();
+            FreeParameterView.Os32ParameterPlugIn.Scheduler = _OSPlugIn.Scheduler;
+            AddPlugIn(_MenuDevice, "Free parameters", FreeParameterView.Os32ParameterPlugIn);
+            // After a connect the free parameters take the definition of the unit's type and firmware.
+            _OSPlugIn.ConnectionChanged += (sender, e) =>
+            {
+                if (!e.Value)
+                    return;
+                FreeParameterView.Os32ParameterPlugIn.SetUnitIdentifier(_OSPlugIn.UnitInfos.GetUnitIdentifier());
+                FreeParameterView.Os32ParameterPlugIn.Load();
+            };
             _MenuMonitor.Visible = _MenuMonitor.HasDropDownItems;
 
             _OSPlugIn.ConnectionChanged += OSPlugIn_ConnectionChanged;
