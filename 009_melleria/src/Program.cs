@@ -13,7 +13,11 @@ namespace melleria
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new MainForm());
+            ApplicationContext context = new ApplicationContext(new MainForm());
+            // Under Mono, Application.Exit posts its quit message to the main form's window after
+            // it has destroyed it, and the message can get lost; post it once more without one.
+            context.MainForm.Disposed += delegate { context.MainForm = null; Application.ExitThread(); };
+            Application.Run(context);
         }
     }
 }
