@@ -503,21 +503,25 @@ namespace Aga.Controls.Tree
                 if (control != null && control.ToolTipProvider != null)
                     text = control.ToolTipProvider.GetToolTip(node) ?? string.Empty;
             }
-            SetToolTip(text);
+            SetToolTip(text, e.Location);
         }
 
         protected override void OnMouseLeave(EventArgs e)
         {
             base.OnMouseLeave(e);
-            SetToolTip(string.Empty);
+            SetToolTip(string.Empty, Point.Empty);
         }
 
-        private void SetToolTip(string text)
+        /// <summary>Shows the text under the mouse pointer, or hides the tooltip for an empty text.</summary>
+        private void SetToolTip(string text, Point location)
         {
             if (text == mToolTipText)
                 return;
             mToolTipText = text;
-            mToolTip.SetToolTip(this, text);
+            if (text.Length == 0)
+                mToolTip.Hide(this);
+            else
+                mToolTip.Show(text, this, location.X, location.Y + 20);
         }
 
         protected override void OnMouseWheel(MouseEventArgs e)
