@@ -1,6 +1,7 @@
 // Stand-in for the node, column, mouse and tooltip types of Aga.Controls TreeViewAdv (an outside
 // library no registry here serves), written from their callers in 006.
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -65,9 +66,10 @@ namespace Aga.Controls.Tree
     }
 
     /// <summary>
-    /// A column of the tree; node controls name it by its index in TreeViewAdv.Columns.
+    /// A column of the tree; node controls name it by its index in TreeViewAdv.Columns. A
+    /// component, as the views dispose their columns.
     /// </summary>
-    public class TreeColumn
+    public class TreeColumn : Component
     {
         public TreeColumn()
         {
