@@ -41,6 +41,7 @@ namespace melleria.SerialControl
             public bool IsNumber;
             public int? Min;
             public int? Max;
+            public byte[] Done;
         }
 
         private Dictionary<string, UnitCode> _Codes = new Dictionary<string, UnitCode>();
@@ -132,6 +133,8 @@ namespace melleria.SerialControl
                 Code.Min = int.Parse(Node.GetAttribute("Min"), CultureInfo.InvariantCulture);
             if (Node.HasAttribute("Max"))
                 Code.Max = int.Parse(Node.GetAttribute("Max"), CultureInfo.InvariantCulture);
+            if (Node.HasAttribute("Done"))
+                Code.Done = Latin1.GetBytes(Node.GetAttribute("Done"));
             return Code;
         }
 
@@ -355,6 +358,8 @@ namespace melleria.SerialControl
                 else
                     Code.Value = Latin1.GetBytes(Request.Value);
             }
+            if (Code.Done != null)
+                Code.Value = Code.Done;
             return new ResultData(1, "", new byte[] { ACK });
         }
 

@@ -4,12 +4,10 @@ using System.Collections.Generic;
 
 
 using melleria.Os32PlugIns.ParameterInfo.Model;
-using melleria.Os32PlugIns.ParameterInfo.ParFiles;
 
 
 using melleria.PlugIn;
 using melleria.Os32PlugIns.Wrapper;
-using melleria.Os32PlugIns.ParameterInfo.ControlInterface.Aga.Controls.Tree;
 
 namespace melleria.Os32PlugIns.ParameterInfo
 {
@@ -136,13 +134,16 @@ namespace melleria.Os32PlugIns.ParameterInfo
         /// <returns></returns>
         public bool Init()
         {
-            // Both Init overloads pass their result straight through from the parameter list.
+            // Both Init overloads pass their result straight through from the parameter list;
+            // the view shows the menus read.
             bool rC = mParameterListe.Init();
+            ((Os32ParameterInterface)Interface).UpdateTree(mParameterListe.Menues);
             return rC;
         }
         public bool Init(string Text, Action<string> GuiUpdate)
         {
             bool rC = mParameterListe.Init(Text, GuiUpdate);
+            ((Os32ParameterInterface)Interface).UpdateTree(mParameterListe.Menues);
             return rC;
         }
 
@@ -158,6 +159,7 @@ namespace melleria.Os32PlugIns.ParameterInfo
             // Clearing the stored safety message means the next message is taken and pushed to the
             // view, even when it equals the last one.
             mParameterListe.Clear();
+            ((Os32ParameterInterface)Interface).UpdateTree(mParameterListe.Menues);
 
             _SafetyUnitInformationMsg = null;
         }
@@ -593,7 +595,7 @@ namespace melleria.Os32PlugIns.ParameterInfo
 
             if (changeBindingCmd == ChangeBindingCmd.Bind)
             {
-                mParameterListe.Bind(e.BindingList);
+                mParameterListe.Bind(e.BindingList as IParameterBinderTargets);
             }
             else
             {

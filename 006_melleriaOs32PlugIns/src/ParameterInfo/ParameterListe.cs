@@ -1,11 +1,5 @@
-using melleria.Aga.Controls;
-using melleria.Os32;
-using melleria.Os32PlugIns.Helpers;
-using melleria.Os32PlugIns.Messages;
 using melleria.Os32PlugIns.Wrapper;
 using melleria.protocol.Lecom;
-using melleria.protocol.ProtocolBase;
-using Reporting;
 using System;
 using System.Collections.Generic;
 using System.Threading;

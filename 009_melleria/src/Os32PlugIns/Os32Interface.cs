@@ -139,6 +139,9 @@ namespace melleria.Os32PlugIns
             Os32UnitInfoInterface UnitInfoView = new Os32UnitInfoInterface();
             _OSPlugIn = new Os32PlugIn(UnitInfoView.Os32UnitInfoPlugin);
             AddPlugIn(_MenuDevice, "Unit information", UnitInfoView.Os32UnitInfoPlugin);
+            ParameterInfo.Os32ParameterInterface ParameterView = new ParameterInfo.Os32ParameterInterface();
+            ParameterView.Os32ParameterPlugIn.Scheduler = _OSPlugIn.Scheduler;
+            AddPlugIn(_MenuDevice, "Parameters", ParameterView.Os32ParameterPlugIn);
             // Further plug-ins: create the view, hand its plug-in the Scheduler if it takes one,
             // and AddPlugIn it to MenuDevice or MenuMonitor.
             _MenuMonitor.Visible = _MenuMonitor.HasDropDownItems;
