@@ -98,7 +98,7 @@ namespace melleria.Os32PlugIns.ParameterInfo
             {
                 TreeColumn Column = new TreeColumn();
                 Column.Header = Headers[i];
-                Column.Width = i == 0 ? 220 : 100;
+                Column.Width = i == 0 ? 160 : 70;
                 this.tvwMain.Columns.Add(Column);
                 NodeTextBox Box = new NodeTextBox();
                 Box.DataPropertyName = Properties[i];
