@@ -141,6 +141,9 @@ namespace melleria.Os32PlugIns
             AddPlugIn(_MenuDevice, "Unit information", UnitInfoView.Os32UnitInfoPlugin);
             // Further plug-ins: create the view, hand its plug-in the Scheduler if it takes one,
             // and AddPlugIn it to MenuDevice or MenuMonitor.
+            ParameterInfo.Os32ParameterInterface ParameterView = new ParameterInfo.Os32ParameterInterface();
+            ParameterView.Os32ParameterPlugIn.Scheduler = _OSPlugIn.Scheduler;
+            AddPlugIn(_MenuDevice, "Parameters", ParameterView.Os32ParameterPlugIn);
             Input.Os32InputInterface InputView = new Input.Os32InputInterface();
             InputView.Os32InputPlugin.Scheduler = _OSPlugIn.Scheduler;
             AddPlugIn(_MenuDevice, "Inputs", InputView.Os32InputPlugin);
