@@ -1,5 +1,4 @@
 using System;
-using Error = melleria.Os32PlugIns.Wrapper.ErrorWrapper;
 
 namespace melleria.Os32PlugIns.Monitor
 {

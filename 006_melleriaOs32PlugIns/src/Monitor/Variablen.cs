@@ -123,6 +123,25 @@ namespace melleria.Os32PlugIns.Monitor
             }
         }
 
+        /// <summary>
+        /// The page of another owner: the same names and variables, as copies of Source's.
+        /// </summary>
+        public VariablenBase(object Parent, VariablenBase Source)
+        {
+            _Parent = Parent;
+            _Id = Source.Id;
+            mName = Source.Name;
+            mText = Source.Text;
+            mChildren = new Dictionary<int, VariableBase>();
+            foreach (VariableBase Entry in Source.Children.Values)
+            {
+                VariableBase NewField = new VariableBase(this);
+                NewField.Id = Entry.Id;
+                NewField.Update(Entry, true);
+                mChildren.Add(NewField.Id, NewField);
+            }
+        }
+
         public void Clear()
         {
             mChildren.Clear();
@@ -922,6 +941,197 @@ namespace melleria.Os32PlugIns.Monitor
             _Current = _Entries[0];
 
             return true;
+        }
+    }
+
+    /// <summary>
+    /// A page of monitor variables of a unit, as VariablenBase, whose Variable children read their
+    /// values from the unit through the page's wrapper. Generated pages hold the variables with the
+    /// codes ":0", ":1", ... in their keys 0, 1, ...
+    /// </summary>
+    public class Variablen : ICloneable
+    {
+        private int _Id = 0;
+        private string mName = "Variablen";
+        private string mText = "";
+        private object _Parent = null;
+        private Dictionary<int, Variable> mChildren = new Dictionary<int, Variable>();
+        private Wrapper.Os32FileWrapper _FileWrapper = null;
+
+        public int Id
+        {
+            get { return _Id; }
+            set
+            {
+                if (value >= 0)
+                {
+                    _Id = value;
+                }
+            }
+        }
+
+        public string Name
+        {
+            get { return mName; }
+            set { mName = value; }
+        }
+
+        public string Text
+        {
+            get { return mText; }
+            set { mText = value; }
+        }
+
+        public object Parent
+        {
+            get { return _Parent; }
+        }
+
+        public Dictionary<int, Variable> Children
+        {
+            get { return mChildren; }
+        }
+
+        public Wrapper.Os32FileWrapper FileWrapper
+        {
+            get { return _FileWrapper; }
+        }
+
+        public void SetFileWrapper(ref Wrapper.Os32FileWrapper Source)
+        {
+            _FileWrapper = Source;
+        }
+
+        public Variablen()
+        {
+            Generate(30);
+        }
+
+        /// <summary>
+        /// Counts outside 1..70 give 30 variables, as in VariablenBase.
+        /// </summary>
+        public Variablen(int NumberOf, object Parent)
+        {
+            _Parent = Parent;
+            Generate((NumberOf >= 1) && (NumberOf <= 70) ? NumberOf : 30);
+        }
+
+        public Variablen(int Id, string Name)
+        {
+            this.Id = Id;
+            mName = Name;
+            Generate(30);
+        }
+
+        /// <summary>
+        /// A copy with its own variables; it reads through the same wrapper.
+        /// </summary>
+        public Variablen(Variablen Source)
+        {
+            _Id = Source.Id;
+            mName = Source.Name;
+            mText = Source.Text;
+            _Parent = Source.Parent;
+            _FileWrapper = Source.FileWrapper;
+            foreach (Variable Entry in Source.Children.Values)
+            {
+                Variable NewField = new Variable(this);
+                NewField.Id = Entry.Id;
+                NewField.Update(Entry, true);
+                mChildren.Add(NewField.Id, NewField);
+            }
+        }
+
+        private void Generate(int Numbers)
+        {
+            melleria.protocol.Lecom.LecomStandard.Code ZCodeInfo = new melleria.protocol.Lecom.LecomStandard.Code(":0");
+            for (int Index = 0; Index < Numbers; Index++)
+            {
+                Variable NewField = new Variable(this);
+                NewField.Name = "Variable " + Index.ToString();
+                NewField.Text = NewField.Name;
+                NewField.Id = Index;
+                NewField.Code.Value = ZCodeInfo.Value;
+                mChildren.Add(Index, NewField);
+                ZCodeInfo.SetNextCode();
+            }
+        }
+
+        /// <summary>
+        /// As VariablenBase.LoadXml: the variables are reset to their standard values, then each
+        /// Variable node loads the variable of its Id; nodes of other Ids are skipped.
+        /// </summary>
+        public virtual bool LoadXml(XmlNode XmlRoot)
+        {
+            if (XmlRoot == null) return false;
+
+            foreach (Variable Entry in mChildren.Values)
+            {
+                Entry.SetStandardValues();
+            }
+            XmlAttribute Attr = XmlRoot.Attributes["Name"];
+            if (Attr != null)
+            {
+                mName = Attr.InnerText;
+            }
+            foreach (XmlNode NodeObj in XmlRoot.ChildNodes)
+            {
+                int Index;
+                XmlAttribute IdAttr = NodeObj.Attributes == null ? null : NodeObj.Attributes["Id"];
+                if (NodeObj.Name == "Variable" && IdAttr != null && int.TryParse(IdAttr.InnerText, out Index) && mChildren.ContainsKey(Index))
+                {
+                    mChildren[Index].LoadXml(NodeObj);
+                }
+            }
+            return true;
+        }
+
+        public virtual XmlNode GetXml(XmlDocument XmlDoc)
+        {
+            return GetXml(XmlDoc, false);
+        }
+
+        /// <summary>
+        /// With ErrorLogging only the monitored variables are written, each with its last value.
+        /// </summary>
+        public virtual XmlNode GetXml(XmlDocument XmlDoc, bool ErrorLogging)
+        {
+            if (XmlDoc == null) return null;
+
+            XmlNode NewNode = XmlDoc.CreateElement("Variablen");
+            NewNode.Attributes.Append(ErzeugeXmlAttribute(XmlDoc, "Id", _Id.ToString()));
+            NewNode.Attributes.Append(ErzeugeXmlAttribute(XmlDoc, "Name", mName));
+            foreach (Variable Entry in mChildren.Values)
+            {
+                if (!ErrorLogging)
+                {
+                    NewNode.AppendChild(Entry.GetXml(XmlDoc));
+                }
+                else if (Entry.IsUsed)
+                {
+                    XmlNode ValueNode = XmlDoc.CreateElement("Variable");
+                    ValueNode.Attributes.Append(ErzeugeXmlAttribute(XmlDoc, "Id", Entry.Id.ToString()));
+                    ValueNode.Attributes.Append(ErzeugeXmlAttribute(XmlDoc, "Name", Entry.Name));
+                    ValueNode.Attributes.Append(ErzeugeXmlAttribute(XmlDoc, "Value", Entry.DisplayValue));
+                    NewNode.AppendChild(ValueNode);
+                }
+            }
+            return NewNode;
+        }
+
+        protected XmlAttribute ErzeugeXmlAttribute(XmlDocument XmlDoc, string Name, string Value)
+        {
+            XmlAttribute NewAttribute = XmlDoc.CreateAttribute(Name);
+            NewAttribute.InnerText = Value;
+            return NewAttribute;
+        }
+
+        /// <summary>
+        /// A shallow copy that shares the variables, as VariablenBase.Clone.
+        /// </summary>
+        public object Clone()
+        {
+            return this.MemberwiseClone();
         }
     }
 }
