@@ -269,30 +269,35 @@ namespace melleria.Os32PlugIns.Monitor
             while (_DiffCounter.ToolStripMain.Items.Count > 0)
             {
                 ToolStripItem item = _DiffCounter.ToolStripMain.Items[0];
+                _DiffCounter.ToolStripMain.Items.Remove(item);
                 toolStripMain.Items.Add(item);
             }
 
             while (_DS230ErrorInterface.ToolStripMain.Items.Count > 0)
             {
                 ToolStripItem item = _DS230ErrorInterface.ToolStripMain.Items[0];
+                _DS230ErrorInterface.ToolStripMain.Items.Remove(item);
                 toolStripMain.Items.Add(item);
             }
 
             while (_DS230ErrorLoggingInterface.ToolStripMain.Items.Count > 0)
             {
                 ToolStripItem item = _DS230ErrorLoggingInterface.ToolStripMain.Items[0];
+                _DS230ErrorLoggingInterface.ToolStripMain.Items.Remove(item);
                 toolStripMain.Items.Add(item);
             }
 
             while (_DS230FrequencyInterface.ToolStripMain.Items.Count > 0)
             {
                 ToolStripItem item = _DS230FrequencyInterface.ToolStripMain.Items[0];
+                _DS230FrequencyInterface.ToolStripMain.Items.Remove(item);
                 toolStripMain.Items.Add(item);
             }
 
             while (_DS230MonitorInterface.ToolStripMain.Items.Count > 0)
             {
                 ToolStripItem item = _DS230MonitorInterface.ToolStripMain.Items[0];
+                _DS230MonitorInterface.ToolStripMain.Items.Remove(item);
                 toolStripMain.Items.Add(item);
             }
 
@@ -305,6 +310,7 @@ namespace melleria.Os32PlugIns.Monitor
             while (_DS230BGInterface.ToolStripMain.Items.Count > 0)
             {
                 ToolStripItem item = _DS230BGInterface.ToolStripMain.Items[0];
+                _DS230BGInterface.ToolStripMain.Items.Remove(item);
                 toolStripMain.Items.Add(item);
             }
 
@@ -315,6 +321,7 @@ namespace melleria.Os32PlugIns.Monitor
             while (_DS230MinMaxInterface.ToolStripMain.Items.Count > 0)
             {
                 ToolStripItem item = _DS230MinMaxInterface.ToolStripMain.Items[0];
+                _DS230MinMaxInterface.ToolStripMain.Items.Remove(item);
                 toolStripMain.Items.Add(item);
             }
 
@@ -325,6 +332,7 @@ namespace melleria.Os32PlugIns.Monitor
             while (_DS230OutputStateInterface.ToolStripMain.Items.Count > 0)
             {
                 ToolStripItem item = _DS230OutputStateInterface.ToolStripMain.Items[0];
+                _DS230OutputStateInterface.ToolStripMain.Items.Remove(item);
                 toolStripMain.Items.Add(item);
             }
 

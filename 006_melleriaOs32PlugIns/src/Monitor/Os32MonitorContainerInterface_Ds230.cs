@@ -229,10 +229,11 @@ namespace melleria.Os32PlugIns.Monitor
                 // CycleUpdate forwards nothing until the host sets IsActive to true.
                 _Plugin.IsActive = false;
             }
-            // The error view is marked current before the Init calls so that the first
-            // StartNewComponente below has something to unload.
+            // The error view is marked current and started before the Init calls so that the
+            // first StartNewComponente below has something to unload; its Stopping there takes the
+            // check mark off again, so the view can be selected later.
             _CurrentControl = _DS230ErrorInterface;
-            _DS230ErrorInterface.IsSelect = true;
+            _DS230ErrorInterface.Starting();
 
             // Init und Add Interfaces as Component
             InitDS230ErroInterface(true);
@@ -248,30 +249,34 @@ namespace melleria.Os32PlugIns.Monitor
             toolStripMenuMonitoring.DropDownItems.Add(_DS230MonitorInterface.Menu);
             toolStripMenuMonitoring.DropDownItems.Add(_DS230ScopeInterface.Menu);
 
-            // Adding a ToolStripItem to another strip removes it from its previous owner. Items[0]
-            // is therefore a new item on each pass, and the loop ends once the view's strip is
-            // empty.
+            // Each ToolStripItem is removed from the view's strip before it is added to this one
+            // (Mono's Add leaves it in its previous owner). Items[0] is therefore a new item on
+            // each pass, and the loop ends once the view's strip is empty.
             while (_DS230ErrorInterface.ToolStripMain.Items.Count > 0)
             {
                 ToolStripItem Item = _DS230ErrorInterface.ToolStripMain.Items[0];
+                _DS230ErrorInterface.ToolStripMain.Items.Remove(Item);
                 toolStripMain.Items.Add(Item);
             }
 
             while (_DS230FrequencyInterface.ToolStripMain.Items.Count > 0)
             {
                 ToolStripItem Item = _DS230FrequencyInterface.ToolStripMain.Items[0];
+                _DS230FrequencyInterface.ToolStripMain.Items.Remove(Item);
                 toolStripMain.Items.Add(Item);
             }
 
             while (_DS230MonitorInterface.ToolStripMain.Items.Count > 0)
             {
                 ToolStripItem Item = _DS230MonitorInterface.ToolStripMain.Items[0];
+                _DS230MonitorInterface.ToolStripMain.Items.Remove(Item);
                 toolStripMain.Items.Add(Item);
             }
 
             while (_DS230ScopeInterface.ToolStripMain.Items.Count > 0)
             {
                 ToolStripItem Item = _DS230ScopeInterface.ToolStripMain.Items[0];
+                _DS230ScopeInterface.ToolStripMain.Items.Remove(Item);
                 toolStripMain.Items.Add(Item);
             }
      
@@ -431,9 +436,27 @@ namespace melleria.Os32PlugIns.Monitor
                 return;
             }
             // Only the error and frequency views get unit data. The monitor and scope views are
-            // never updated from here.
+            // never updated from here. Then, as in the main container for a DS230, the three views
+            // that can be loaded offer their menu items and tool buttons.
             _DS230ErrorInterface.Update(Unit, Firmware);
             _DS230FrequencyInterface.Update(Unit, Firmware);
+            _DS230ErrorInterface.IsAvailable = true;
+            _DS230FrequencyInterface.IsAvailable = true;
+            _DS230MonitorInterface.IsAvailable = true;
+        }
+
+        /// <summary>
+        /// As in the main container: the container itself always starts and stops; its views are
+        /// switched by StartNewComponente.
+        /// </summary>
+        public bool Starting()
+        {
+            return true;
+        }
+
+        public bool Stopping()
+        {
+            return true;
         }
         #endregion
 

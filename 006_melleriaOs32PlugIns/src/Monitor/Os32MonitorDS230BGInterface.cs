@@ -4,10 +4,8 @@ using System.Xml;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
-using melleria.ExternalTools;
 using System.Resources;
 using System.ComponentModel.Design;
-using melleria.Threading;
 
 namespace melleria.Os32PlugIns.Monitor
 {

@@ -286,13 +286,13 @@ namespace melleria.Os32PlugIns.Monitor
             }
 
 
-            if (Parameter.Group.Equals("Sensor_1"))
+            if (Parameter.Group.Equals("Sensor 1"))
             {
                 string Result = CaculateResult1();
                 Interface.UpdateSensor1(mDFrequency1.ToString("F1"), Result);
             }
 
-            if (Parameter.Group.Equals("Sensor_2"))
+            if (Parameter.Group.Equals("Sensor 2"))
             {
                 string Result = CaculateResult2();
                 Interface.UpdateSensor2(mDFrequency2.ToString("F2"), CaculateResult2());

@@ -1,12 +1,7 @@
-using melleria.Aga.Controls;
-using melleria.Monitor;
-using melleria.Os32PlugIns.Base.Events;
 using melleria.Os32PlugIns.UnitInfo;
 using melleria.Os32PlugIns.Wrapper;
 using melleria.PlugIn;
 using melleria.protocol;
-using melleria.protocol.ProtocolBase;
-using melleria.support;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -4,9 +4,6 @@ using System.Collections.Generic;
 
 using melleria.PlugIn;
 using melleria.Os32PlugIns.UnitInfo;
-using melleria.Os32PlugIns.Updating;
-using melleria.Os32PlugIns.Communikation.Dispatcher;
-using melleria.Os32PlugIns.Monitor.Communication;
 using melleria.Os32PlugIns.Wrapper;
 
 namespace melleria.Os32PlugIns.Monitor

@@ -22,11 +22,13 @@ namespace melleria.Os32PlugIns.Monitor
             // Keys are upper case to match the ToUpper lookups in the indexer and in Exist.
             _ContainerList.Clear();
 
-            Os32MonitorContainerInterfaceStandard Stand = new Os32MonitorContainerInterfaceStandard("STANDARD");
+            Os32MonitorContainerInterface Stand = new Os32MonitorContainerInterface("STANDARD");
             _ContainerList.Add("STANDARD", Stand);
 
             Os32MonitorContainerInterface_Ds230 Ds230 = new Os32MonitorContainerInterface_Ds230("DS230");
             _ContainerList.Add("DS230", Ds230);
+            // Registered now, so it gets the wrapper and the unit's settings as the standard one.
+            _Plugin.AddComponent(Ds230.Os32MonitorPlugin, false);
 
             _CurrentContainer = LoadStandardContainer();
 
@@ -34,21 +36,34 @@ namespace melleria.Os32PlugIns.Monitor
 
         private IOs32MonitorContainerInterface LoadStandardContainer()
         {
-            Os32MonitorContainerInterfaceStandard NameCont = (Os32MonitorContainerInterfaceStandard)_ContainerList["STANDARD"];
+            Os32MonitorContainerInterface NameCont = (Os32MonitorContainerInterface)_ContainerList["STANDARD"];
             toolStripMenuMonitoring.DropDownItems.Clear();
             toolStripMenuMonitoring.DropDownItems.AddRange(NameCont.Menu.DropDownItems);
 
             _Plugin.AddComponent(NameCont.Os32MonitorPlugin, true);
 
-            // A ToolStripItem belongs to one strip at a time. Adding it to toolStripMain removes
-            // it from the source, so Count falls on each pass and the loop ends.
+            // A ToolStripItem belongs to one strip at a time. It is removed from the source before
+            // it is added (Mono's Add leaves it there), so Count falls on each pass and the loop ends.
             while (NameCont.ToolStripMain.Items.Count > 0)
             {
                 ToolStripItem Slot = NameCont.ToolStripMain.Items[0];
+                NameCont.ToolStripMain.Items.Remove(Slot);
                 toolStripMain.Items.Add(Slot);
             }
 
+            ShowContainer(NameCont);
             return NameCont;
+        }
+
+        /// <summary>
+        /// The container's view fills the space below the merged tool strip.
+        /// </summary>
+        private void ShowContainer(IOs32MonitorContainerInterface Container)
+        {
+            Control View = (Control)Container;
+            View.Dock = DockStyle.Fill;
+            Controls.Add(View);
+            Controls.SetChildIndex(View, 0);
         }
 
         private void StartNewContaimer(string Name)
@@ -85,12 +100,38 @@ namespace melleria.Os32PlugIns.Monitor
                         break;
                 }
 
+                // The merged tool strip items go back as well, and the container's view leaves.
+                while (toolStripMain.Items.Count > 0)
+                {
+                    ToolStripItem Slot = toolStripMain.Items[0];
+                    toolStripMain.Items.Remove(Slot);
+                    _CurrentContainer.ToolStripMain.Items.Add(Slot);
+                }
+                Controls.Remove((Control)_CurrentContainer);
+
                 _CurrentContainer = null;
             }
         }
 
+        /// <summary>
+        /// As LoadStandardContainer for the container of that name: its menu items and tool strip
+        /// items are merged, its plug-in becomes the current component and its view is shown.
+        /// </summary>
         private void LoadContainer(string Name)
         {
+            IOs32MonitorContainerInterface Container = this[Name];
+            toolStripMenuMonitoring.DropDownItems.Clear();
+            toolStripMenuMonitoring.DropDownItems.AddRange(Container.Menu.DropDownItems);
+            while (Container.ToolStripMain.Items.Count > 0)
+            {
+                ToolStripItem Slot = Container.ToolStripMain.Items[0];
+                Container.ToolStripMain.Items.Remove(Slot);
+                toolStripMain.Items.Add(Slot);
+            }
+            _Plugin.StartComponent(Container.Os32MonitorPlugin);
+            Container.Starting();
+            ShowContainer(Container);
+            _CurrentContainer = Container;
         }
 
 
@@ -135,16 +176,18 @@ namespace melleria.Os32PlugIns.Monitor
         {
             if (string.IsNullOrEmpty(Unit))
             {
-                _CurrentContainer = _ContainerList["STANDARD"];
+                if (_CurrentContainer != _ContainerList["STANDARD"]) StartNewContaimer("STANDARD");
             }
             else
             {
                 // Only the first five characters select a container, so "DS2301" selects DS230.
                 // The shortened value is also what Update receives.
                 if (Unit.Length > 5) Unit = Unit.Remove(5);
-                _CurrentContainer = this[Unit];
+                if (_CurrentContainer != this[Unit]) StartNewContaimer(Unit);
             }
 
+            // The host cycles the monitor while a unit is connected.
+            _Plugin.IsActive = !string.IsNullOrEmpty(Unit);
             _CurrentContainer.Update(Unit, Firmware);
         }
 
