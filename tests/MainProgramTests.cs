@@ -55,7 +55,7 @@ namespace melleria.Tests
                 ToolStripMenuItem Menu = (ToolStripMenuItem)Item(Window.MainMenuStrip, "Tools");
                 WaitFor(() => Item(Menu.DropDown, "For ZP210").Enabled);
 
-                Assert.Equal(new[] { "File", "Device", "Tools", "Help" }, Window.MainMenuStrip.Items.Cast<ToolStripItem>().Where(Entry => Entry.Visible).Select(Entry => Entry.Text));
+                Assert.Equal(new[] { "File", "Device", "Monitor", "Tools", "Help" }, Window.MainMenuStrip.Items.Cast<ToolStripItem>().Where(Entry => Entry.Visible).Select(Entry => Entry.Text));
                 Assert.True(Item(Menu.DropDown, "For ZP210").Enabled);
                 Assert.False(Item(Menu.DropDown, "For DS230").Enabled);
                 StatusStrip Status = Window.Controls.OfType<StatusStrip>().Single();

@@ -6,6 +6,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using melleria.PlugIn;
 using melleria.Os32PlugIns.UnitInfo;
+using melleria.Os32PlugIns.Monitor;
 
 namespace melleria.Os32PlugIns
 {
@@ -141,6 +142,21 @@ namespace melleria.Os32PlugIns
             AddPlugIn(_MenuDevice, "Unit information", UnitInfoView.Os32UnitInfoPlugin);
             // Further plug-ins: create the view, hand its plug-in the Scheduler if it takes one,
             // and AddPlugIn it to MenuDevice or MenuMonitor.
+            Os32MonitorMasterInterface MonitorView = new Os32MonitorMasterInterface();
+            AddPlugIn(_MenuMonitor, "Monitoring", MonitorView.Os32MonitorPlugin);
+            // The monitor follows the unit: its type picks the container and its views, type and
+            // firmware its monitor file.
+            _OSPlugIn.ConnectionChanged += (sender, e) =>
+            {
+                string Unit = e.Value ? _OSPlugIn.UnitInfos.UnitFamilyName : "";
+                string Firmware = e.Value ? _OSPlugIn.UnitInfos.FirmwareVersion : "";
+                ToUi(() =>
+                {
+                    MonitorView.Update(Unit, Firmware);
+                    if (e.Value)
+                        MonitorView.Os32MonitorPlugin.SetupFamilyName(Unit, Firmware);
+                });
+            };
             _MenuMonitor.Visible = _MenuMonitor.HasDropDownItems;
 
             _OSPlugIn.ConnectionChanged += OSPlugIn_ConnectionChanged;
