@@ -42,6 +42,7 @@ namespace melleria.SerialControl
             public bool IsText;
             public int? Min;
             public int? Max;
+            public byte[] Done;
         }
 
         private Dictionary<string, UnitCode> _Codes = new Dictionary<string, UnitCode>();
@@ -136,6 +137,8 @@ namespace melleria.SerialControl
                 Code.Min = int.Parse(Node.GetAttribute("Min"), CultureInfo.InvariantCulture);
             if (Node.HasAttribute("Max"))
                 Code.Max = int.Parse(Node.GetAttribute("Max"), CultureInfo.InvariantCulture);
+            if (Node.HasAttribute("Done"))
+                Code.Done = Latin1.GetBytes(Node.GetAttribute("Done"));
             return Code;
         }
 
@@ -360,6 +363,8 @@ namespace melleria.SerialControl
                 else
                     Code.Value = Latin1.GetBytes(Request.Value);
             }
+            if (Code.Done != null)
+                Code.Value = Code.Done;
             return new ResultData(1, "", new byte[] { ACK });
         }
 
