@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using melleria.Os32PlugIns.ParameterFile.Tools;
-using melleria.Tools;
-using melleria.Os32PlugIns.ObjectTable.Data;
 
 
 namespace melleria.Os32PlugIns.ParameterFile

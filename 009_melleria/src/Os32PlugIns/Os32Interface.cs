@@ -3,8 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.Windows.Forms;
 using melleria.PlugIn;
+using melleria.Os32PlugIns.ParameterFile;
+using melleria.Os32PlugIns.ParameterInfo;
+using melleria.Os32PlugIns.Tools.Printing;
 using melleria.Os32PlugIns.UnitInfo;
 using melleria.Os32PlugIns.Monitor;
 
@@ -37,6 +41,9 @@ namespace melleria.Os32PlugIns
         private Color _TitleBarColor = Color.Purple;
         private Font _HeadLineFont;
         private string _HeadLineText = "Unit";
+        private FileListe _FileListe = new FileListe();
+        private Os32BGPrinter _Printer = new Os32BGPrinter();
+        private Os32ParameterPlugIn _ParameterPlugIn;
 
         #region Designer properties
 
@@ -145,6 +152,14 @@ namespace melleria.Os32PlugIns
             ParameterInfo.Os32ParameterInterface ParameterView = new ParameterInfo.Os32ParameterInterface();
             ParameterView.Os32ParameterPlugIn.Scheduler = _OSPlugIn.Scheduler;
             AddPlugIn(_MenuDevice, "Parameters", ParameterView.Os32ParameterPlugIn);
+            // The unit files (File menu): open a unit file or a .par file into the parameters,
+            // save the unit's data, print the active file or the unit's data.
+            _ParameterPlugIn = ParameterView.Os32ParameterPlugIn;
+            _Printer.Control = this;
+            AddFileCommand(_MenuUnitFile, "Open unit file ...", OpenUnitFile);
+            AddFileCommand(_MenuSaveToolFile, "Save unit file ...", SaveUnitFile);
+            AddFileCommand(_MenuSaveToolFile, "Print preview ...", () => PrintUnitFile(true));
+            AddFileCommand(_MenuSaveToolFile, "Print ...", () => PrintUnitFile(false));
             Input.Os32InputInterface InputView = new Input.Os32InputInterface();
             InputView.Os32InputPlugin.Scheduler = _OSPlugIn.Scheduler;
             AddPlugIn(_MenuDevice, "Inputs", InputView.Os32InputPlugin);
@@ -181,6 +196,146 @@ namespace melleria.Os32PlugIns
             Item.Click += (sender, e) => ShowTool(Child.Interface);
             Menu.DropDownItems.Add(Item);
         }
+
+        private void AddFileCommand(ToolStripMenuItem Menu, string Text, Action Command)
+        {
+            ToolStripMenuItem Item = new ToolStripMenuItem(Text);
+            Item.Click += (sender, e) => Command();
+            Menu.DropDownItems.Add(Item);
+        }
+
+        #region Unit files
+
+        private void OpenUnitFile()
+        {
+            using (OpenFileDialog Dialog = new OpenFileDialog())
+            {
+                Dialog.Filter = "Unit files (*.xml, *.par)|*.xml;*.par|All files (*.*)|*.*";
+                if (Dialog.ShowDialog(this) == DialogResult.OK)
+                    MessageBox.Show(this, OpenUnitFile(Dialog.FileName), "Open unit file");
+            }
+        }
+
+        /// <summary>
+        /// Opens a unit file (.xml) or a parameter file (.par) as the active file. When it belongs
+        /// to the connected unit (UnitInfosBase.Equals: type and firmware), its values go into the
+        /// unit's parameters: an .xml file's as changed values (Transmit changed sends them), a
+        /// .par file's after all have been checked, and then all parameters are transmitted.
+        /// Returns what was done, or why not.
+        /// </summary>
+        public string OpenUnitFile(string FullFilePath)
+        {
+            FileEntry Entry = new FileEntry(FullFilePath);
+            if (Entry.IsEmpty)
+                return "The file " + FullFilePath + " is no unit file (.xml) or parameter file (.par) that can be read.";
+            ActivateFile(Entry);
+
+            UnitInfo.UnitInfosBase FileUnit = Entry.Os32Data.UnitInfos;
+            if (!_OSPlugIn.IsConnected)
+                return "Opened " + Entry.FileName + " (" + FileUnit.UnitFamilyName + " " + FileUnit.FirmwareVersion
+                    + "). No unit is connected, so its values are not loaded.";
+            if (!FileUnit.Equals(_OSPlugIn.UnitInfos))
+                return "The file " + Entry.FileName + " is for the unit " + FileUnit.UnitFamilyName + " " + FileUnit.FirmwareVersion
+                    + ", the connected unit is " + _OSPlugIn.UnitInfos.UnitFamilyName + " " + _OSPlugIn.UnitInfos.FirmwareVersion
+                    + ". Its values are not loaded.";
+
+            ParameterListe Liste = _ParameterPlugIn.ParameterListe;
+            if (Entry.FileType == eFileType.cXmlFile)
+            {
+                Liste.Os32DataUpdate(Entry.Os32Data.ParameterListe);
+                ((Os32ParameterInterface)_ParameterPlugIn.Interface).UpdateTree(Liste.Menues);
+                return "Loaded the values of " + Entry.FileName + " into the parameters; Transmit changed sends them to the unit.";
+            }
+
+            Dictionary<string, string> Values = new Dictionary<string, string>();
+            foreach (Menubase Menu in Entry.Os32Data.ParameterListe.Menues.Children.Values)
+                foreach (ParameterBase Parameter in Menu.Parameters.Children.Values)
+                    Values[Parameter.Code.Value] = Parameter.Value.ToString(CultureInfo.InvariantCulture);
+            string Result = _ParameterPlugIn.LoadParFileDataList(Values);
+            if (Result == "true")
+                return "Loaded the " + Values.Count + " values of " + Entry.FileName + "; all parameters are transmitted to the unit.";
+            if (!Values.ContainsKey(Result))
+                return "The file " + Entry.FileName + " holds no parameter values.";
+            Parameter Refused = Liste.Find(Result);
+            if (Refused == null)
+                return "The file " + Entry.FileName + " names the code " + Result + ", which is no parameter of the unit. No value was loaded.";
+            return "The value " + Values[Result] + " of " + Refused.Name + " (code " + Result + ") in " + Entry.FileName + " is outside its limits "
+                + Refused.Minimum + " .. " + Refused.Maximum + ". No value was loaded.";
+        }
+
+        private void SaveUnitFile()
+        {
+            if (!_OSPlugIn.IsConnected)
+            {
+                MessageBox.Show(this, "No unit is connected.", "Save unit file");
+                return;
+            }
+            using (SaveFileDialog Dialog = new SaveFileDialog())
+            {
+                Dialog.Filter = "Unit files (*.xml)|*.xml";
+                Dialog.FileName = _OSPlugIn.UnitInfos.UnitFamilyName + ".xml";
+                if (Dialog.ShowDialog(this) == DialogResult.OK)
+                    SaveUnitFile(Dialog.FileName);
+            }
+        }
+
+        /// <summary>
+        /// Writes the connected unit's information and parameters to a unit file (.xml), which
+        /// becomes the active file.
+        /// </summary>
+        public void SaveUnitFile(string FullFilePath)
+        {
+            UpdateUnitData();
+            FileEntry Entry = new FileEntry();
+            Entry.UpdatePath(FullFilePath);
+            Entry.SetOs32Data(_FileListe.Os32Unit.Os32Data);
+            ActivateFile(Entry);
+            Entry.Save();
+        }
+
+        /// <summary>
+        /// Prints (or previews) the active file, without one the connected unit's data.
+        /// </summary>
+        private void PrintUnitFile(bool Preview)
+        {
+            FileEntry Entry = _FileListe.ActiveFile;
+            if (Entry == null && _OSPlugIn.IsConnected)
+            {
+                UpdateUnitData();
+                Entry = _FileListe.Os32Unit;
+            }
+            if (Entry == null || Entry.Os32Data.ParameterListe == null || Entry.Os32Data.ParameterListe.Menues.Count == 0)
+            {
+                MessageBox.Show(this, "There are no parameters to print: open a unit file or connect a unit.", "Print");
+                return;
+            }
+            _Printer.PrintFileEntry = Entry;
+            if (Preview)
+                _Printer.PrintPreview();
+            else
+                _Printer.Print();
+        }
+
+        /// <summary>
+        /// The unit's own entry of the file list takes the connected unit's information and
+        /// parameters.
+        /// </summary>
+        private void UpdateUnitData()
+        {
+            Os32DataBase UnitData = new Os32DataBase();
+            UnitData.UnitInfos = (UnitInfo.UnitInfosBase)_OSPlugIn.UnitInfos.Clone();
+            UnitData.ParameterListe = _ParameterPlugIn.GetData();
+            _FileListe.Os32Unit.SetOs32Data(UnitData);
+        }
+
+        private void ActivateFile(FileEntry Entry)
+        {
+            _FileListe.Remove(Entry.FullFilePath);
+            _FileListe.Add(Entry);
+            _FileListe.SetActiveFile(Entry.FullFilePath);
+        }
+
+        #endregion
 
         public void InitShowEditorTool(Action<UserControl> ShowTool)
         {
@@ -296,6 +451,7 @@ namespace melleria.Os32PlugIns
             {
                 _OSPlugIn.Dispose();
                 _StatusStrip.Dispose();
+                _Printer.Dispose();
             }
             base.Dispose(disposing);
         }
