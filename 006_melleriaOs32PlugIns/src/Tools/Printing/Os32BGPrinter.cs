@@ -270,12 +270,6 @@ namespace melleria.Os32PlugIns.Tools.Printing
             //==================================================
             PrintPoint.Y += LargestStringSize.Height;
 
-            // This blocks with a modal box every time the first page is laid out.
-            DialogResult result = MessageBox.Show(
-   "Huhu, Bert",
-   "Gefunden",
-   MessageBoxButtons.OK,
-   MessageBoxIcon.Information);
             melleria.Os32PlugIns.UnitInfo.UnitInfosBase UnitInfo = _FileEntry.Os32Data.UnitInfos;
             // The first pass only measures the widest and tallest unlocked name, so that all
             // values line up in one column 10 units to the right of it.
