@@ -369,6 +369,9 @@ namespace melleria.Os32PlugIns.ParameterInfo {
         private bool CheckForSerialSettingCode() {
             bool IsBaudParameterSet = false;
             foreach (Parameter EachParameter in this.mChildren.Values) {
+                // One without a value (neither read nor set) leaves the PC side as it is.
+                if (EachParameter.ParameterStatus == Parameter.eParameterStatus.cIS_NULL)
+                    continue;
                 string Code = EachParameter.Code.Value;
                 int Value = EachParameter.Value;
                 IsBaudParameterSet |= this.CheckForSerialSettingCode(Code, Value);
