@@ -39,13 +39,13 @@ namespace melleria.Tests
 
             Assert.True(Host.OSPlugIn.Connect());
             Assert.Equal("ZP210", Host.OSPlugIn.UnitInfos.Unit);
-            Assert.Equal("V2.10", Host.OSPlugIn.UnitInfos.FirmwareVersion);
+            Assert.Equal("ZP21001A", Host.OSPlugIn.UnitInfos.FirmwareVersion);
             Assert.Equal("ZP210_SERIES", Host.OSPlugIn.Os32Wrapper.UnitFamily.Name);
             Assert.Equal("COM1:19200;7Even1", Host.OSPlugIn.Device.CurrentSetting);
             Assert.Equal("11", Host.OSPlugIn.Os32Wrapper.Name);
             Assert.False(Host.OSPlugIn.UnitInfos.IsSafetyUnit);
-            Assert.Equal("ZP210-01/V2.10 - C0102", Host.OSPlugIn.UnitInfos.ToString());
-            Assert.Contains("Firmware;99;V2.10;", Host.OSPlugIn.UnitInfos.GetCvsFormat(";"));
+            Assert.Equal("ZP210-01/ZP21001A - C0102", Host.OSPlugIn.UnitInfos.ToString());
+            Assert.Contains("Firmware;99;ZP21001A;", Host.OSPlugIn.UnitInfos.GetCvsFormat(";"));
             Assert.DoesNotContain(";~2;", Host.OSPlugIn.UnitInfos.GetCvsFormat(";"));
 
             Host.OSPlugIn.Disconnect();
@@ -67,12 +67,12 @@ namespace melleria.Tests
         [Fact]
         public void AUnitThatDoesNotAnswerOrGivesNoTypeLeavesTheHostDisconnectedWithTheReason()
         {
-            Host.OSPlugIn.UnitDataFile = UnitFile("Answers=\"no\" ReplyTimeout=\"50\"", "98", "ZP210-01", "99", "V2.10");
+            Host.OSPlugIn.UnitDataFile = UnitFile("Answers=\"no\" ReplyTimeout=\"50\"", "98", "ZP210-01", "99", "ZP21001A");
             Assert.False(Host.OSPlugIn.Connect());
             Assert.False(Host.OSPlugIn.IsConnected);
             Assert.StartsWith("The unit does not answer at COM1:", Host.OSPlugIn.ConnectionText);
 
-            Host.OSPlugIn.UnitDataFile = UnitFile("", "99", "V2.10");
+            Host.OSPlugIn.UnitDataFile = UnitFile("", "99", "ZP21001A");
             Assert.False(Host.OSPlugIn.Connect());
             Assert.Equal("The unit information could not be read", Host.OSPlugIn.ConnectionText);
         }

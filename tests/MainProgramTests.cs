@@ -60,7 +60,7 @@ namespace melleria.Tests
                 Assert.False(Item(Menu.DropDown, "For DS230").Enabled);
                 StatusStrip Status = Window.Controls.OfType<StatusStrip>().Single();
                 Assert.Equal("Unit: ZP210-01", Status.Items[0].Text);
-                Assert.Equal("Firmware: V2.10", Status.Items[1].Text);
+                Assert.Equal("Firmware: ZP21001A", Status.Items[1].Text);
             }
             Directory.Delete(Tools, true);
         }

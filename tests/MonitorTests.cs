@@ -49,7 +49,7 @@ namespace melleria.Tests
         static string UnitFile(string Type, string Firmware, params string[] Codes)
         {
             string Xml = File.ReadAllText(Path.Combine(Folder, "Os32Unit.xml"))
-                .Replace("Text=\"ZP210-01\"", "Text=\"" + Type + "\"").Replace("Text=\"V2.10\"", "Text=\"" + Firmware + "\"");
+                .Replace("Text=\"ZP210-01\"", "Text=\"" + Type + "\"").Replace("Text=\"ZP21001A\"", "Text=\"" + Firmware + "\"");
             for (int i = 0; i + 1 < Codes.Length; i += 2)
                 Xml = Regex.Replace(Xml, "<Code Id=\"" + Codes[i] + "\" Number=\"[^\"]*\"", "<Code Id=\"" + Codes[i] + "\" Number=\"" + Codes[i + 1] + "\"");
             string Name = Path.Combine(Path.GetTempPath(), "MonitorTests.xml");
@@ -92,7 +92,7 @@ namespace melleria.Tests
         [Fact]
         public void AStandardUnitGetsTheDifferenceCounterWhichReadsItsVariableEachCycle()
         {
-            Connect(UnitFile("ZP210-01", "V2.10", ":1", "23"));
+            Connect(UnitFile("ZP210-01", "ZP21001A", ":1", "23"));
 
             Assert.NotNull(Find<Os32MonitorContainerInterface>(Monitor));
             Os32MonitorInterface DiffCounter = Find<Os32MonitorInterface>(Monitor);

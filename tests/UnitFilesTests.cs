@@ -64,7 +64,7 @@ namespace melleria.Tests
         [Fact]
         public void ParFileValuesGoIntoTheParameterListAndAreTransmittedKeepingTheLink()
         {
-            string File = WriteParFile("UnitFilesTests.par", "ZP210-01;V2.10;no serial menu", "Basic", "00;Mode;2;0;3;0;0", "01;Speed;75;0;100;0;1");
+            string File = WriteParFile("UnitFilesTests.par", "ZP210-01;ZP21001A;no serial menu", "Basic", "00;Mode;2;0;3;0;0", "01;Speed;75;0;100;0;1");
 
             Assert.StartsWith("Loaded the 2 values of UnitFilesTests.par", Host.OpenUnitFile(File));
             Assert.Equal("7.5", Liste.Find("01").ValueAsString);
@@ -79,7 +79,7 @@ namespace melleria.Tests
         {
             FileEntry Sample = new FileEntry(Path.Combine(Folder, "UnitFiles", "ZP210-01.par"));
             Assert.Equal(eFileType.cParFile, Sample.FileType);
-            Assert.Equal("V2.10", Sample.Os32Data.UnitInfos.FirmwareVersion);
+            Assert.Equal("ZP21001A", Sample.Os32Data.UnitInfos.FirmwareVersion);
             Assert.Equal("Sample parameter file of the stand-in unit", Sample.Os32Data.OperatorInfo.Comment);
             Menubase Serial = Sample.Os32Data.ParameterListe.Menues.Children[1];
             Assert.Equal("Serial", Serial.Name);
@@ -87,18 +87,18 @@ namespace melleria.Tests
             ParameterBase Speed = Sample.Os32Data.ParameterListe.Menues.Children[0].Parameters["01"];
             Assert.Equal(new[] { 75, 0, 100, 1 }, new[] { Speed.Value, Speed.Minimum, Speed.Maximum, Speed.Zeichen });
 
-            Assert.False(new ParFile().LoadFile(WriteParFile("UnitFilesTests.par", "ZP210-01;V2.10", "Basic", "01;Speed;7.5;0;100;0;1")));
+            Assert.False(new ParFile().LoadFile(WriteParFile("UnitFilesTests.par", "ZP210-01;ZP21001A", "Basic", "01;Speed;7.5;0;100;0;1")));
         }
 
         [Fact]
         public void AValueOutsideItsLimitsAndAFileOfAnotherUnitAreRefused()
         {
             Liste.ReadAll();
-            string Refused = Host.OpenUnitFile(WriteParFile("UnitFilesTests.par", "ZP210-01;V2.10;", "Basic", "00;Mode;2;0;3;0;0", "01;Speed;150;0;100;0;1"));
+            string Refused = Host.OpenUnitFile(WriteParFile("UnitFilesTests.par", "ZP210-01;ZP21001A;", "Basic", "00;Mode;2;0;3;0;0", "01;Speed;150;0;100;0;1"));
             Assert.Equal("The value 150 of Speed (code 01) in UnitFilesTests.par is outside its limits 0 .. 100. No value was loaded.", Refused);
 
-            string Other = Host.OpenUnitFile(WriteParFile("UnitFilesTests.par", "DS230-11;V2.10;", "Basic", "00;Mode;2;0;3;0;0"));
-            Assert.StartsWith("The file UnitFilesTests.par is for the unit DS230-11 V2.10, the connected unit is ZP210-01 V2.10.", Other);
+            string Other = Host.OpenUnitFile(WriteParFile("UnitFilesTests.par", "DS230-11;ZP21001A;", "Basic", "00;Mode;2;0;3;0;0"));
+            Assert.StartsWith("The file UnitFilesTests.par is for the unit DS230-11 ZP21001A, the connected unit is ZP210-01 ZP21001A.", Other);
             Assert.Equal(1, Liste.Find("00").Value);
         }
     }

@@ -43,7 +43,7 @@ namespace melleria.Os32PlugIns.ParameterFile
 
     /// <summary>
     /// Reads a .par parameter file, a text file of lines:
-    ///   head line:  unit type;firmware;comment        e.g. ZP210-01;V2.10;Line 3
+    ///   head line:  unit type;firmware;comment        e.g. ZP210-01;ZP21001A;Line 3
     ///   parameter:  code;name;value;minimum;maximum;digits (Stellen);decimal places (Zeichen)
     ///               the code is the line's first two characters, e.g. 01;Speed;75;0;100;0;1
     ///   blank line: ends a menu
