@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using melleria.controls;
 
 using melleria.PlugIn;
-using melleria.Os32;
 
 namespace melleria.Os32PlugIns.Monitor
 {
@@ -29,7 +28,7 @@ namespace melleria.Os32PlugIns.Monitor
     /// Der Monitor wird am Anfang immer gestoppt,
     /// z.B. bei Start(....) wird er auf IDEL gesetzt.
     /// </summary>
-    public class Os32MonitorPN350Interface : UserControl
+    public class Os32MonitorPN350Interface : UserControl, IOs32MonitorContainerInterface
     {
         #region definition der internen Variablen
         /// <summary>
@@ -214,6 +213,19 @@ namespace melleria.Os32PlugIns.Monitor
         public Os32MonitorPN350Plugin Os32MonitorPlugin
         {
             get { return _PlugIn; }
+        }
+
+        IMonitorPlugin IOs32MonitorContainerInterface.Os32MonitorPlugin
+        {
+            get { return _PlugIn; }
+        }
+
+        /// <summary>
+        /// The master container shows this view for units whose type begins with PN350.
+        /// </summary>
+        public string ContainerName
+        {
+            get { return "PN350"; }
         }
 
         #endregion

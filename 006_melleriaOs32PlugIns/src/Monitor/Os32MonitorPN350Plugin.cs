@@ -5,11 +5,8 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 
-using melleria.Controls.Util;
 using melleria.PlugIn;
 using melleria.protocol.Lecom;
-using melleria.Os32PlugIns.Messaging;
-using melleria.PlugIn.ControlPanel.GeneralSettings;
 using melleria.Os32PlugIns.Wrapper;
 using melleria.Os32PlugIns.UnitInfo;
 using Code = melleria.protocol.Lecom.LecomStandard.Code;
@@ -17,7 +14,7 @@ using Code = melleria.protocol.Lecom.LecomStandard.Code;
 namespace melleria.Os32PlugIns.Monitor
 {
 
-    public class Os32MonitorPN350Plugin : IMonitorPlugin, IPluginBinderTarget
+    public class Os32MonitorPN350Plugin : IMonitorPlugin, IPluginBinderTarget, IParameterBinderTargets
     {
 
         private bool _IsActive = false;
@@ -467,6 +464,8 @@ namespace melleria.Os32PlugIns.Monitor
         /// <param name="e">The <see cref="melleria.ParameterBinder.BindingChangedArgs"/> instance containing the event data.</param>
         private void OnBindingChanged(object sender, BindingChangedArgs e)
         {
+            if (_BindingChanged != null)
+                _BindingChanged(sender, e);
         }
 
         private event EventHandler<BindingChangedArgs> _BindingChanged = null;

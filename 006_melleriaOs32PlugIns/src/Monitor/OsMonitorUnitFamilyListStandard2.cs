@@ -214,7 +214,13 @@ namespace melleria.Os32PlugIns.Monitor
         /// </summary>
         public bool GenerateNewFamilyEntry(UnitIdentifier UnitIdentifier)
         {
+            // The family is named by the first five characters, as the list keys and the unit's
+            // FamilyName are, so the unit's file (Family attribute) is accepted when it is loaded.
             string name = UnitIdentifier.Family.ToUpper();
+            if (name.Length > 5)
+            {
+                name = name.Substring(0, 5);
+            }
 
             if (Exist(name))
             {
@@ -368,8 +374,7 @@ namespace melleria.Os32PlugIns.Monitor
                 XmlNode XmlRootNode = GetRootNode();
                 XmlDoc.AppendChild(XmlRootNode);
                 XmlDoc.InsertBefore(XmlDeclaration, XmlRootNode);
-                // The target path comes from the directory's FullName.
-                XmlDoc.Save(_MonitorFileList.DirectoryInfo.FullName);
+                XmlDoc.Save(_MonitorFileList.FileInfo.FullName);
 
                 return true;
             }

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Xml;
 
 
-using melleria.Os32PlugIns.PlugInContainer;
 using System.IO;
-using melleria.Os32PlugIns.Code;
 using melleria.Os32PlugIns.Wrapper;
 using System.Text.RegularExpressions;
 

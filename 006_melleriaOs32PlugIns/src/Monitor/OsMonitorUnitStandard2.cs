@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.IO;
-using Lecom;
-using Lecom.LecomStandard;
 
-using Os32MonitorPN350Plugin;
+using static melleria.Os32PlugIns.Monitor.Os32MonitorPN350Plugin;
 
-using melleria.protocol.ProtocolBase.ProtocolAccessDesignerBase;
-using SerialControl;
 using melleria;
 using melleria.Os32PlugIns.Wrapper;
 

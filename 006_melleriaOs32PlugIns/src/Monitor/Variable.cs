@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Xml;
 using melleria.protocol;
 using melleria.protocol.Lecom;
@@ -35,6 +36,12 @@ namespace melleria.Os32PlugIns.Monitor
         public LecomStandard.Code Code { get { return mCode; } }
 
         public VariableFormat Format { get { return mFormat; } }
+
+        public VariableFormat.eVariableDisplayFormat DisplayFormat
+        {
+            get { return mFormat.DisplayFormat; }
+            set { mFormat.DisplayFormat = value; }
+        }
 
         /// <summary>
         /// The page (VariablenBase or Variablen) that holds the variable.
@@ -185,15 +192,34 @@ namespace melleria.Os32PlugIns.Monitor
         private int mValue = 0;
         private VariableLogList mLogList;
 
+        public Variable() : this(null)
+        {
+        }
+
         public Variable(Variablen Parent) : base(Parent)
         {
             mLogList = new VariableLogList(this);
         }
 
+        public Variable(Variablen Parent, LecomStandard.Code Code) : this(Parent)
+        {
+            this.Code.Value = Code.Value;
+        }
+
         /// <summary>
-        /// The value of the last good read.
+        /// The value of the last good read, or as the unit's value table gave it.
         /// </summary>
-        public int Value { get { return mValue; } }
+        public int Value { get { return mValue; } set { mValue = value; } }
+
+        public void TakeValue(int Value)
+        {
+            mValue = Value;
+        }
+
+        /// <summary>
+        /// Where SaveLogging writes the log.
+        /// </summary>
+        public DirectoryInfo Directory { get; set; }
 
         /// <summary>
         /// The value in the variable's format (size, sign, binary, decimal or hex).
@@ -201,6 +227,8 @@ namespace melleria.Os32PlugIns.Monitor
         public string DisplayValue { get { return Format.Convert(mValue); } }
 
         public VariableLogList LogList { get { return mLogList; } }
+
+        public VariableLogList VariableLogList { get { return mLogList; } }
 
         private Os32FileWrapper FileWrapper
         {
@@ -250,6 +278,56 @@ namespace melleria.Os32PlugIns.Monitor
         {
             mLogList.Clear();
         }
+
+        /// <summary>
+        /// Writes the logged reads to &lt;Directory&gt;\&lt;Text&gt;.log, one "time;value" line each.
+        /// </summary>
+        public bool SaveLogging()
+        {
+            if (Directory == null) return false;
+            List<string> Lines = new List<string>();
+            Lines.Add("Time;" + Text + " (" + Code.Value + ")");
+            foreach (VariableLogEntry Entry in mLogList.Entries)
+                Lines.Add(Entry.LogTime.Value + ";" + Entry.Value);
+            try
+            {
+                File.WriteAllLines(Path.Combine(Directory.FullName, Text + ".log"), Lines);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Decimal, then Hex, then Binary, then Decimal again.
+        /// </summary>
+        public void NextDisplayFormat()
+        {
+            switch (DisplayFormat)
+            {
+                case VariableFormat.eVariableDisplayFormat.Decimal:
+                    DisplayFormat = VariableFormat.eVariableDisplayFormat.Hex;
+                    break;
+                case VariableFormat.eVariableDisplayFormat.Hex:
+                    DisplayFormat = VariableFormat.eVariableDisplayFormat.Binary;
+                    break;
+                default:
+                    DisplayFormat = VariableFormat.eVariableDisplayFormat.Decimal;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Takes text and code of a monitor table entry of the unit, and its value.
+        /// </summary>
+        public unsafe void UpdateWithNewParotocollData(UnitPlugIns.NewFirmwareStructure.sMonitor Data, int Value)
+        {
+            Text = new string((sbyte*)Data.Text, 0, 24).TrimEnd('\0');
+            Code.Value = new string((sbyte*)Data.Code, 0, 2).TrimEnd('\0');
+            mValue = Value;
+        }
     }
 
     /// <summary>
@@ -265,6 +343,12 @@ namespace melleria.Os32PlugIns.Monitor
         {
             LogTime = Source.LogTime;
             Value = Source.Value;
+        }
+
+        public VariableLogEntry(Os32FileWrapper.sResultIntWithTimeLog Source)
+        {
+            LogTime = Source.LogTime;
+            Value = Source.Value.ToString();
         }
     }
 
@@ -287,7 +371,17 @@ namespace melleria.Os32PlugIns.Monitor
             this.Parent = Parent;
         }
 
+        public List<VariableLogEntry> Entries { get { return mEntries; } }
+
         public void Add(Os32FileWrapper.sResultStringWithTimeLog Source)
+        {
+            mEntries.Add(new VariableLogEntry(Source));
+        }
+
+        /// <summary>
+        /// A value of the page's value block, read at the block's time.
+        /// </summary>
+        public void Add(Os32FileWrapper.sResultIntWithTimeLog Source, string PageName)
         {
             mEntries.Add(new VariableLogEntry(Source));
         }

@@ -2,7 +2,6 @@ using System.Xml;
 using melleria.protocol.Lecom;
 using melleria.Os32PlugIns.UnitPlugIns;
 using melleria.Os32PlugIns.Wrapper;
-using melleria.Os32PlugIns.Helper;
 
 namespace melleria.Os32PlugIns.Monitor
 {

@@ -956,6 +956,7 @@ namespace melleria.Os32PlugIns.Monitor
         private string mText = "";
         private object _Parent = null;
         private Dictionary<int, Variable> mChildren = new Dictionary<int, Variable>();
+        private bool mIsUsed = false;
         private Wrapper.Os32FileWrapper _FileWrapper = null;
 
         public int Id
@@ -985,11 +986,104 @@ namespace melleria.Os32PlugIns.Monitor
         public object Parent
         {
             get { return _Parent; }
+            set { _Parent = value; }
         }
 
         public Dictionary<int, Variable> Children
         {
             get { return mChildren; }
+        }
+
+        /// <summary>
+        /// Null for a key that is not on the page.
+        /// </summary>
+        public Variable this[int Key]
+        {
+            get { return Exist(Key) ? mChildren[Key] : null; }
+        }
+
+        public bool Exist(int Key)
+        {
+            return mChildren.ContainsKey(Key);
+        }
+
+        /// <summary>
+        /// Whether a variable of the page is monitored, as CheckIsUsing found it last.
+        /// </summary>
+        public bool IsUsed
+        {
+            get { return mIsUsed; }
+        }
+
+        public void CheckIsUsing()
+        {
+            mIsUsed = false;
+            foreach (Variable Entry in mChildren.Values)
+            {
+                mIsUsed |= Entry.IsUsed;
+            }
+        }
+
+        /// <summary>
+        /// Whether every variable of the page is logged.
+        /// </summary>
+        public bool LoggingActive
+        {
+            get
+            {
+                foreach (Variable Entry in mChildren.Values)
+                {
+                    if (!Entry.LoggingActive) return false;
+                }
+                return true;
+            }
+        }
+
+        public bool LoggingActiveForAtLastOneElement
+        {
+            get
+            {
+                foreach (Variable Entry in mChildren.Values)
+                {
+                    if (Entry.LoggingActive) return true;
+                }
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Drops the logged reads of all variables.
+        /// </summary>
+        public void ClearHistory()
+        {
+            foreach (Variable Entry in mChildren.Values)
+            {
+                Entry.ClearLogging();
+            }
+        }
+
+        /// <summary>
+        /// As VariablenBase.Update: takes the name and the variables of Source (the same Id) and
+        /// returns how many values differed.
+        /// </summary>
+        public int Update(Variablen Source)
+        {
+            if (Source == null || Source.Id != _Id) return 0;
+
+            int Result = 0;
+            if (mName != Source.Name)
+            {
+                mName = Source.Name;
+                Result++;
+            }
+            foreach (Variable Entry in Source.Children.Values)
+            {
+                if (mChildren.ContainsKey(Entry.Id))
+                {
+                    Result += mChildren[Entry.Id].Update(Entry);
+                }
+            }
+            return Result;
         }
 
         public Wrapper.Os32FileWrapper FileWrapper

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 using melleria.Os32PlugIns.UnitPlugIns;
 using melleria.Os32PlugIns.Wrapper;
-using melleria.Os32PlugIns.Helper;
 using System.Runtime.InteropServices;
 using melleria.protocol.Lecom;
 

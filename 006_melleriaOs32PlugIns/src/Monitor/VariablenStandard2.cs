@@ -4,15 +4,11 @@ using System.Text;
 using System.Xml;
 using System.Runtime.InteropServices;
 
-using Lecom;
-using Lecom.LecomStandard;
 
-using Os32MonitorPN350Plugin;
+using static melleria.Os32PlugIns.Monitor.Os32MonitorPN350Plugin;
 
 using melleria.protocol.Lecom;
 
-using melleria.protocol.ProtocolBase.ProtocolAccessDesignerBase;
-using SerialControl;
 using melleria;
 using melleria.Os32PlugIns.Wrapper;
 
