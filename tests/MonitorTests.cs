@@ -67,7 +67,7 @@ namespace melleria.Tests
             Application.DoEvents();
         }
 
-        static T Find<T>(Control Root, Func<T, bool> Match = null) where T : Control
+        internal static T Find<T>(Control Root, Func<T, bool> Match = null) where T : Control
         {
             foreach (Control Child in Root.Controls)
             {

@@ -23,6 +23,7 @@ namespace melleria.Os32PlugIns.Monitor
         Os32MonitorDS230ErrorLoggingInterface _DS230ErrorLoggingInterface = null;
         Os32MonitorDS230MinMaxInterface _DS230MinMaxInterface = null;
         Os32MonitorDS230OutputStateInterface _DS230OutputStateInterface = null;
+        Os32MonitorPN350Interface _PN350Interface = null;
 
         Os32MonitorContainerPlugin _Plugin = null;
 
@@ -168,6 +169,14 @@ namespace melleria.Os32PlugIns.Monitor
             if (_CurrentControl.Equals(sender)) { }
             else
                 StartNewComponente(args.Name);
+        }
+
+        private void InitPN350Interface(bool IsCurrent)
+        {
+            _Plugin.AddComponent(_PN350Interface.Os32MonitorPlugin, IsCurrent);
+            _PN350Interface.Dock = System.Windows.Forms.DockStyle.Fill;
+            _PN350Interface.HeadLineText = "Monitor: PN350";
+            _PN350Interface.NewMonitorStarting += DiffCounter_NewMonitorStarting;
         }
 
 
@@ -336,6 +345,18 @@ namespace melleria.Os32PlugIns.Monitor
                 toolStripMain.Items.Add(item);
             }
 
+            // The view of units that describe their own monitor variables (group table |C).
+            _PN350Interface = new Os32MonitorPN350Interface("PN350 Monitor");
+            InitPN350Interface(false);
+            toolStripMenuMonitoring.DropDownItems.Add(_PN350Interface.Menu);
+
+            while (_PN350Interface.ToolStripMain.Items.Count > 0)
+            {
+                ToolStripItem item = _PN350Interface.ToolStripMain.Items[0];
+                _PN350Interface.ToolStripMain.Items.Remove(item);
+                toolStripMain.Items.Add(item);
+            }
+
             // State stays Down for the whole setup and becomes Idle only once every view is
             // created and merged.
             _State = MonitorState.Idle;
@@ -433,6 +454,14 @@ namespace melleria.Os32PlugIns.Monitor
                     }
                     break;
 
+                case "PN350 Monitor":
+                    _PN350Interface.Stopping();
+                    if (Controls.Contains(_PN350Interface))
+                    {
+                        Controls.Remove(_PN350Interface);
+                    }
+                    break;
+
 
                 default:
                     _DiffCounter.Stopping();
@@ -500,6 +529,12 @@ namespace melleria.Os32PlugIns.Monitor
                     _DS230OutputStateInterface.Loading();
                     break;
 
+                case "PN350 Monitor":
+                    _CurrentControl = _PN350Interface;
+                    newPlugin = _PN350Interface.Os32MonitorPlugin;
+                    _PN350Interface.Starting();
+                    break;
+
                 default:
                     _CurrentControl = _DiffCounter;
                     newPlugin = _DiffCounter.Os32MonitorPlugin;
@@ -539,6 +574,7 @@ namespace melleria.Os32PlugIns.Monitor
                 _DS230ErrorLoggingInterface.Update("", "");
                 _DS230MinMaxInterface.Update("", "");
                 _DS230OutputStateInterface.Update("", "");
+                _PN350Interface.Update("", "");
             }
             else
             {
@@ -550,6 +586,7 @@ namespace melleria.Os32PlugIns.Monitor
                 _DS230ErrorLoggingInterface.Update(Unit, Firmware);
                 _DS230MinMaxInterface.Update(Unit, Firmware);
                 _DS230OutputStateInterface.Update(Unit, Firmware);
+                _PN350Interface.Update(Unit, Firmware);
 
                 string MName = Unit.ToUpper();
 
@@ -558,8 +595,8 @@ namespace melleria.Os32PlugIns.Monitor
                 if (MName.Length > 5) { MName = MName.Remove(5); }
 
                 // DS230 and DS250 units get every DS230 view except the DiffCounter and open on
-                // the frequency view. Any other non-empty unit keeps the DiffCounter and the DS230
-                // Monitor only.
+                // the frequency view, a PN350 the PN350 view. Any other non-empty unit keeps the
+                // DiffCounter and the DS230 Monitor only.
                 if (MName.Equals("DS230") || MName.Equals("DS250"))
                 {
                     _DiffCounter.IsAvailable = false;
@@ -570,12 +607,31 @@ namespace melleria.Os32PlugIns.Monitor
                     _DS230ErrorLoggingInterface.IsAvailable = true;
                     _DS230MinMaxInterface.IsAvailable = true;
                     _DS230OutputStateInterface.IsAvailable = true;
+                    _PN350Interface.IsAvailable = false;
 
                     // The switch only runs when a different view is showing, so a repeated Update
                     // with the same unit family does not restart the running view.
                     if (_CurrentControl.Name != _DS230FrequencyInterface.Name)
                     {
                         StartNewComponente(_DS230FrequencyInterface.Name);
+                    }
+                }
+                else if (MName.Equals("PN350"))
+                {
+                    // A PN350 describes its own monitor variables: the PN350 view reads them.
+                    _DiffCounter.IsAvailable = false;
+                    _DS230ErrorInterface.IsAvailable = false;
+                    _DS230FrequencyInterface.IsAvailable = false;
+                    _DS230MonitorInterface.IsAvailable = false;
+                    _DS230BGInterface.IsAvailable = false;
+                    _DS230ErrorLoggingInterface.IsAvailable = false;
+                    _DS230MinMaxInterface.IsAvailable = false;
+                    _DS230OutputStateInterface.IsAvailable = false;
+                    _PN350Interface.IsAvailable = true;
+
+                    if (_CurrentControl.Name != _PN350Interface.Name)
+                    {
+                        StartNewComponente(_PN350Interface.Name);
                     }
                 }
                 else
@@ -588,6 +644,7 @@ namespace melleria.Os32PlugIns.Monitor
                     _DS230ErrorLoggingInterface.IsAvailable = false;
                     _DS230MinMaxInterface.IsAvailable = false;
                     _DS230OutputStateInterface.IsAvailable = false;
+                    _PN350Interface.IsAvailable = false;
 
                     if (_CurrentControl.Name != _DiffCounter.Name)
                     {

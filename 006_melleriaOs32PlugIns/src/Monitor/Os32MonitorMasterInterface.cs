@@ -30,10 +30,6 @@ namespace melleria.Os32PlugIns.Monitor
             // Registered now, so it gets the wrapper and the unit's settings as the standard one.
             _Plugin.AddComponent(Ds230.Os32MonitorPlugin, false);
 
-            Os32MonitorPN350Interface PN350 = new Os32MonitorPN350Interface("PN350");
-            _ContainerList.Add("PN350", PN350);
-            _Plugin.AddComponent(PN350.Os32MonitorPlugin, false);
-
             _CurrentContainer = LoadStandardContainer();
 
         }

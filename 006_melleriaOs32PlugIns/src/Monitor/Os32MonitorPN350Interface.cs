@@ -28,7 +28,7 @@ namespace melleria.Os32PlugIns.Monitor
     /// Der Monitor wird am Anfang immer gestoppt,
     /// z.B. bei Start(....) wird er auf IDEL gesetzt.
     /// </summary>
-    public class Os32MonitorPN350Interface : UserControl, IOs32MonitorContainerInterface
+    public class Os32MonitorPN350Interface : UserControl
     {
         #region definition der internen Variablen
         /// <summary>
@@ -213,19 +213,6 @@ namespace melleria.Os32PlugIns.Monitor
         public Os32MonitorPN350Plugin Os32MonitorPlugin
         {
             get { return _PlugIn; }
-        }
-
-        IMonitorPlugin IOs32MonitorContainerInterface.Os32MonitorPlugin
-        {
-            get { return _PlugIn; }
-        }
-
-        /// <summary>
-        /// The master container shows this view for units whose type begins with PN350.
-        /// </summary>
-        public string ContainerName
-        {
-            get { return "PN350"; }
         }
 
         #endregion

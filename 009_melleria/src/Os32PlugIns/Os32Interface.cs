@@ -151,6 +151,9 @@ namespace melleria.Os32PlugIns
             AddPlugIn(_MenuDevice, "Outputs", new Output.Os32OutputInterface().Os32OutputPlugin);
             Os32MonitorMasterInterface MonitorView = new Os32MonitorMasterInterface();
             AddPlugIn(_MenuMonitor, "Monitoring", MonitorView.Os32MonitorPlugin);
+            // The monitor views that show parameters (the OPU viewer's z0-z9) bind to the
+            // parameter list: the monitor hands its targets on, the parameters plug-in binds them.
+            MonitorView.Os32MonitorPlugin.BindingChanged += ParameterView.Os32ParameterPlugIn.BindingChanged;
             // The monitor follows the unit: its type picks the container and its views, type and
             // firmware its monitor file.
             _OSPlugIn.ConnectionChanged += (sender, e) =>
