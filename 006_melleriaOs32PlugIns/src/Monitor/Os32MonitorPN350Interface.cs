@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using melleria.controls;
 
 using melleria.PlugIn;
-using melleria.Os32;
 
 namespace melleria.Os32PlugIns.Monitor
 {
