@@ -66,6 +66,36 @@ namespace melleria.Tests
         }
 
         [Fact]
+        public void ToolsDownloadToolStartsTheDownloadToolAndClosesTheWindow()
+        {
+            // The helper is looked for beside the running program (here the test runner); a script stands in for it.
+            string Dir = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "DownloadTool");
+            Directory.CreateDirectory(Dir);
+            foreach (string Other in new[] { "controls.dll", "SharpZipLib.dll", "Os_DownloadTool.xml" })
+                File.WriteAllText(Path.Combine(Dir, Other), "");
+            File.WriteAllText(Path.Combine(Dir, "DownloadTool.exe"), "#!/bin/sh\necho started > started.txt\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(Dir, "DownloadTool.exe")).WaitForExit();
+            try
+            {
+                MainForm Window = new MainForm();
+                Window.Show();
+                ToolStripMenuItem Menu = (ToolStripMenuItem)Item(Window.MainMenuStrip, "Tools");
+                StatusStrip Status = Window.Controls.OfType<StatusStrip>().Single();
+                WaitFor(() => Status.Items[0].Text == "Unit: ZP210-01");
+
+                Item(Menu.DropDown, "Os Download Tool").PerformClick();
+                WaitFor(() => File.Exists(Path.Combine(Dir, "started.txt")));
+
+                Assert.True(File.Exists(Path.Combine(Dir, "started.txt")));
+                Assert.True(Window.IsDisposed);
+            }
+            finally
+            {
+                Directory.Delete(Dir, true);
+            }
+        }
+
+        [Fact]
         public void ACompanySettingWithoutAllItsAttributesIsRefusedAndAnUpdateUrlKeepsItsPort()
         {
             XmlDocument Doc = new XmlDocument();

@@ -7,9 +7,8 @@ using System.Windows.Forms;
 namespace melleria.ExternalTools
 {
 	/// <summary>
-	/// Menu tool that starts the external-tools installer with admin rights. The menu click only
-	/// checks the start condition and the pre-start callback; the launch itself happens in
-	/// StartTool, which the host calls.
+	/// Menu tool that starts the external-tools installer with admin rights. The menu click
+	/// checks the start condition and the pre-start callback, then launches it through StartTool.
 	/// </summary>
 	public class DownloadExternalTools : ExternalTool
 	{
@@ -45,15 +44,14 @@ namespace melleria.ExternalTools
 
 
 		/// <summary>
-		/// Unhooks and disposes the menu item on finalization. This runs on the finalizer thread,
-		/// not the UI thread.
+		/// Unhooks the menu item on finalization. This runs on the finalizer thread, not the UI
+		/// thread, so the item is left to the form that holds it.
 		/// </summary>
 		~DownloadExternalTools()
 		{
 			if (_MenuItem != null)
 			{
 				_MenuItem.Click -= new EventHandler(MenuItem_Click);
-				_MenuItem.Dispose();
 			}
 			_GetArgumentString = null;
 			_PreStart = null;
@@ -368,8 +366,8 @@ namespace melleria.ExternalTools
 
 		/// <summary>
 		/// Builds the path from the inherited Path, not from the folder that StartTool uses. It
-		/// returns false if the file is missing or the pre-start callback refuses, and true
-		/// otherwise without starting anything.
+		/// returns false if the file is missing or the pre-start callback refuses, and otherwise
+		/// starts the tool.
 		/// </summary>
 		private bool Execute(string ArgumentString)
 		{
@@ -385,7 +383,7 @@ namespace melleria.ExternalTools
 				return false;
 			}
 
-			return true;
+			return StartTool(ArgumentString);
 		}
 
 		public override bool StartTool()
