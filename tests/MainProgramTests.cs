@@ -6,6 +6,7 @@ using System.Net;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
+using Aga.Controls.Tree;
 using Os60::melleria.Update;
 using Company = Os60::melleria.Company;
 using MainForm = Os60::melleria.MainForm;
@@ -63,6 +64,32 @@ namespace melleria.Tests
                 Assert.Equal("Firmware: ZP21001A", Status.Items[1].Text);
             }
             Directory.Delete(Tools, true);
+        }
+
+        [Fact]
+        public void SwitchingBetweenInputsAndOutputsKeepsTheProgramRunningAndTheShownViewUpdated()
+        {
+            using (MainForm Window = new MainForm())
+            {
+                Window.Show();
+                StatusStrip Status = Window.Controls.OfType<StatusStrip>().Single();
+                WaitFor(() => Status.Items[0].Text == "Unit: ZP210-01");
+                ToolStripMenuItem Device = (ToolStripMenuItem)Item(Window.MainMenuStrip, "Device");
+                foreach (string View in new[] { "Outputs", "Inputs", "Outputs", "Inputs" })
+                {
+                    // The pointer moves over the view that is taken off the form, as after a click in the menu above it.
+                    Control Before = Window.Controls.Find("tvwMain", true).SingleOrDefault();
+                    for (int X = 100; Before != null && X < 300; X += 10)
+                        Cursor.Position = Before.PointToScreen(new System.Drawing.Point(X, 30));
+                    Item(Device.DropDown, View).PerformClick();
+                    // Only the shown view's tree is on the form; the cycle gives it a new model each time.
+                    TreeViewAdv Tree = (TreeViewAdv)Window.Controls.Find("tvwMain", true).Single();
+                    ITreeModel Shown = Tree.Model;
+                    WaitFor(() => Tree.Model != Shown);
+                    Assert.NotSame(Shown, Tree.Model);
+                    Assert.IsType(View == "Inputs" ? typeof(Os32PlugIns.Input.Model.InputsModel) : typeof(Os32PlugIns.Output.Model.OutputsModel), Tree.Model);
+                }
+            }
         }
 
         [Fact]

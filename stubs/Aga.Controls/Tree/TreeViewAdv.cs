@@ -512,7 +512,7 @@ namespace Aga.Controls.Tree
             SetToolTip(string.Empty, Point.Empty);
         }
 
-        /// <summary>Shows the text under the mouse pointer, or hides the tooltip for an empty text.</summary>
+        /// <summary>Shows the text under the mouse pointer (on a tree with a window on a form), or hides the tooltip for an empty text.</summary>
         private void SetToolTip(string text, Point location)
         {
             if (text == mToolTipText)
@@ -520,7 +520,7 @@ namespace Aga.Controls.Tree
             mToolTipText = text;
             if (text.Length == 0)
                 mToolTip.Hide(this);
-            else
+            else if (IsHandleCreated && FindForm() != null)
                 mToolTip.Show(text, this, location.X, location.Y + 20);
         }
 
