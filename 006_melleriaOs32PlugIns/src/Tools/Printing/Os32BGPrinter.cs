@@ -28,10 +28,12 @@ namespace melleria.Os32PlugIns.Tools.Printing
     #region public methodes
         /// <summary>
         /// Shows the preview dialog, which renders the document itself; when it closes with OK, the
-        /// document is printed again on the background worker.
+        /// document is printed again on the background worker. A plain print controller (no status
+        /// window) replaces the one an earlier print left on the document.
         /// </summary>
         public void PrintPreview()
         {
+            _PrintDocument.PrintController = new StandardPrintController();
             _PrintPreviewDialog.Document = _PrintDocument;
             if (_PrintPreviewDialog.ShowDialog() == DialogResult.OK)
             {
@@ -511,10 +513,12 @@ namespace melleria.Os32PlugIns.Tools.Printing
         }
         /// <summary>
         /// Printing runs on the worker thread. The PrintPage callbacks therefore also run there and
-        /// use the Control's Font from that thread.
+        /// use the Control's Font from that thread. A plain print controller is used, as a status
+        /// window cannot be shown from this thread.
         /// </summary>
         private void _Worker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
+            _PrintDocument.PrintController = new StandardPrintController();
             _PrintDocument.Print();
         }
         private void _Worker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
