@@ -3,8 +3,9 @@
 python3's http.server (see README, "Stand-ins").
 
 Each entry of ENTRIES has its folder content/<Name> zipped into os100/<Name>.zip, holding
-<Name>/<list> and its files, as OsUpdateTool unpacks it; a folder without an entry is left out. os100/OsUpdateInfo.xml lists one entry per zip with its SHA-256, and
-os100/getUpdateUrl.xml points at that list.
+<Name>/<list> and its files, as OsUpdateTool unpacks it; a folder without an entry is left out.
+os100/OsUpdateInfo.xml lists one entry per zip with its SHA-256, and os100/getUpdateUrl.xml points
+at that list.
 
   python3 make_site.py [--url http://127.0.0.1:8010/os100] [--wrong-hash NAME]
 
