@@ -42,9 +42,9 @@ namespace melleria.DownloadTool
                         if (!string.IsNullOrEmpty(_FileName))
                         {
                             _FileInfo = new FileInfo(Path.Combine(_Directory.FullName, _FileName));
-                            // CheckFile overwrites IsFaulty, so a tool that failed parsing is
-                            // marked sound if its file happens to exist.
-                            CheckFile();
+                            // A tool that failed parsing stays faulty even if its file
+                            // happens to exist.
+                            _IsFaulty = !(CheckParsing() && CheckFile());
                         }
                     }
                 }
@@ -62,7 +62,7 @@ namespace melleria.DownloadTool
         public void SetFileInfo() 
         {
             _FileInfo = new FileInfo(Path.Combine(_Directory.FullName, _FileName));
-            CheckFile();
+            _IsFaulty = !(CheckParsing() && CheckFile());
         }
         public bool CheckFile() 
         {
