@@ -912,14 +912,15 @@ namespace melleria.DownloadTool
                     String strCompleteFilname = _RootUrl + "/" + strPath + "/" + strFile;
                     // The checking loader gets no target file and no callbacks, since only
                     // reachability is tested.
-                    _WebLoader = new SingleWebLoader(strCompleteFilname, "",
+                    SingleWebLoader checkLoader = new SingleWebLoader(strCompleteFilname, "",
                    null, null, null);
-                    if (!_WebLoader.CheckConnection())
+                    if (!checkLoader.CheckConnection())
                     {
                         // Only failures are marked; a tool already marked faulty is not cleared by
                         // a later successful check.
                         ssc.SetToFaulty(true);
                     }
+                    checkLoader.Dispose();
                 }
             }  
         }
