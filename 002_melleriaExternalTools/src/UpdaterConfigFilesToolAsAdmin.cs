@@ -240,11 +240,9 @@ namespace melleria.ExternalTools {
             }
         }
         private string OnGetArgumentString(string Arguments) {
-            // Without a GetArgumentString callback the configured Arguments are dropped and an
-            // empty argument string is used, so the Arguments property alone never reaches the
-            // program.
+            // Without a GetArgumentString callback the configured Arguments are used as they are.
             if (_GetArgumentString != null) return _GetArgumentString(Arguments);
-            else return "";
+            else return Arguments;
         }
         private bool Execute(string ArgumentString) {
             string tpath = this.Path + @"\" + _Program;
@@ -411,10 +409,11 @@ namespace melleria.ExternalTools {
         protected override void ReadXml(XmlNode PNode) {
             if (PNode != null) {
                 // Clear runs before the attributes are read, so every field not named in the Tool
-                // element ends up empty rather than keeping its default. Path and MenuEntry are
-                // emptied too, so a settings file with only Program set leaves Path as "", and the
-                // tool is then looked for relative to the working directory.
+                // element ends up empty rather than keeping its default. Path, MenuEntry,
+                // PostCondition and UnitList keep their values across Clear.
+                string path = this.Path; string menuEntry = _MenuEntry; string postCondition = _PostCondition; string unitList = _UnitList;
                 Clear();
+                this.Path = path; _MenuEntry = menuEntry; _PostCondition = postCondition; _UnitList = unitList;
                 foreach (XmlAttribute attr in PNode.Attributes) {
                     switch (attr.Name) {
                         case "Arguments":
