@@ -292,6 +292,8 @@ namespace Os100Updater
                     OnDownloadInfo("WebDownload.Download", "CheckConnection()", "Get Response");
                     if (!GetResponse(request, out response))
                     {
+                        if (response != null)
+                            response.Close();
                         OnDownloadInfo("WebDownload.Download", "CheckConnection()", "End with Error");
                         return false;
                     }
@@ -626,6 +628,8 @@ namespace Os100Updater
 
                     if (!GetResponse(request, out response))
                     {
+                        if (response != null)
+                            response.Close();
                         OnDownloadInfo("WebDownload.Download", "PerformDownload()", "End with Error");
                         return;
                     }
