@@ -104,12 +104,21 @@ namespace melleria {
     public T Read()
     {
       T obj = default (T);
-      if (this._Queue.Count == 0)
-        this.mOperationArrivedEvent.WaitOne();
-      lock (this.mMutex)
+      while (true)
       {
-        obj = this._Queue.Dequeue();
-        this.mOperationArrivedEvent.Reset();
+        if (this._Queue.Count == 0)
+          this.mOperationArrivedEvent.WaitOne();
+        lock (this.mMutex)
+        {
+          if (this._Queue.Count > 0)
+          {
+            obj = this._Queue.Dequeue();
+            if (this._Queue.Count == 0)
+              this.mOperationArrivedEvent.Reset();
+            break;
+          }
+          this.mOperationArrivedEvent.Reset();
+        }
       }
       return obj;
     }
@@ -124,8 +133,10 @@ namespace melleria {
       {
         lock (this.mMutex)
         {
-          obj = this._Queue.Dequeue();
-          this.mOperationArrivedEvent.Reset();
+          if (this._Queue.Count > 0)
+            obj = this._Queue.Dequeue();
+          if (this._Queue.Count == 0)
+            this.mOperationArrivedEvent.Reset();
         }
       }
       // On timeout this returns default(T), which for value types looks the same as a stored zero.
