@@ -185,8 +185,8 @@ namespace melleria.Os32PlugIns
             }
         }
         /// <summary>
-        /// Hashes the full Name, so two names equal by their first eight characters can still hash
-        /// differently.
+        /// Hashes the upper-cased Major and Minor, so two names equal by their first eight
+        /// characters hash alike.
         /// </summary>
         public override int GetHashCode()
         {
@@ -195,7 +195,7 @@ namespace melleria.Os32PlugIns
             {
                 return 0;
             }
-            return _Name.GetHashCode();
+            return (_Major + _Minor).GetHashCode();
         }
 
         public override string ToString()
