@@ -457,8 +457,8 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
         {
             mName = Name;
             mCode.Value = Code;
-            mValue = ConvertValue(Value); 
             mMaxLength = Maxlength;
+            mValue = ConvertValue(Value); 
             mParent = Parent;
             mIsDummy = IsDummy;
             mId = 0;
@@ -888,6 +888,11 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
         {
             int iResult = -10000;
 
+            if (mFileWrapper == null)
+            {
+                return iResult;
+            }
+
             if (!mIsActive)
             {
                mIsActive = true;
@@ -912,6 +917,11 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
         public int Write(int Timeout)
         {
             int iResult = -10000;
+
+            if (mFileWrapper == null)
+            {
+                return iResult;
+            }
 
             if (!mIsActive)
             {
@@ -939,6 +949,11 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
         public int WriteWithTimeOut()
         {
             int iResult = -10000;
+
+            if (mFileWrapper == null)
+            {
+                return iResult;
+            }
 
             if (!mIsActive)
             {
