@@ -283,9 +283,8 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
             unitNode.Attributes.Append(ErzeugeXmlAttribute(_xmlDoc, "Name", Identifier.Firmware));
             unitNode.Attributes.Append(ErzeugeXmlAttribute(_xmlDoc, "Family", Identifier.Family));
 
-            // Menus are written under BasisParameters, while Load reads them from FreeParameters,
-            // so a saved file does not load back through Load.
-            XmlNode basisNode = _xmlDoc.CreateElement("BasisParameters");
+            // Menus are written under FreeParameters, where Load reads them from.
+            XmlNode basisNode = _xmlDoc.CreateElement("FreeParameters");
             XmlNode basisParaListNode = _xmlDoc.CreateElement("ParameterList");
 
 
