@@ -734,6 +734,15 @@ namespace melleria.Os32PlugIns.FreeParameterInfo.Model
             mUpdateWorker.WorkerReportsProgress = true;
             mUpdateWorker.DoWork += new DoWorkEventHandler(UpdateTree);
             mUpdateWorker.ProgressChanged += new ProgressChangedEventHandler(ProgressChanged);
+            mUpdateWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(UpdateTreeCompleted);
+        }
+
+        private void UpdateTreeCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            lock (mChildren)
+            {
+                if (mChildren.Count > 0 && !mUpdateWorker.IsBusy) mUpdateWorker.RunWorkerAsync();
+            }
         }
 
         /// <summary>
@@ -744,10 +753,15 @@ namespace melleria.Os32PlugIns.FreeParameterInfo.Model
         /// </summary>
         private void UpdateTree(object sender, DoWorkEventArgs e)
         {
-            while (mChildren.Count > 0)
+            while (true)
             {
-                BaseItem bi = mChildren[0];
-                mChildren.RemoveAt(0);
+                BaseItem bi;
+                lock (mChildren)
+                {
+                    if (mChildren.Count == 0) break;
+                    bi = mChildren[0];
+                    mChildren.RemoveAt(0);
+                }
                 if (bi is RootItem)
                 {
 
@@ -775,9 +789,9 @@ namespace melleria.Os32PlugIns.FreeParameterInfo.Model
         }
 
         /// <summary>
-        /// Builds the path from the item up to, but not including, the first RootItem.
+        /// Builds the path from the item up to and including the first RootItem.
         /// Stack.ToArray returns items in pop order, so the node nearest the root comes first. For
-        /// the chain R(root) -&gt; B -&gt; C, GetPath(C) pushes C and then B, and returns [B, C].
+        /// the chain R(root) -&gt; B -&gt; C, GetPath(C) pushes C, B and then R, and returns [R, B, C].
         /// Every ancestor chain must reach a RootItem, because a null Parent before that point
         /// throws.
         /// </summary>
@@ -789,6 +803,7 @@ namespace melleria.Os32PlugIns.FreeParameterInfo.Model
                 stack.Push(item);
                 item = item.Parent;
             }
+            stack.Push(item);
             return new TreePath(stack.ToArray());
         }
 
@@ -874,8 +889,11 @@ namespace melleria.Os32PlugIns.FreeParameterInfo.Model
                         }
                         // The new items are queued for the worker. They are enqueued before the
                         // busy check, so a worker that is already running picks them up.
-                        mChildren.AddRange(items);
-                        if (!mUpdateWorker.IsBusy) mUpdateWorker.RunWorkerAsync();
+                        lock (mChildren)
+                        {
+                            mChildren.AddRange(items);
+                            if (!mUpdateWorker.IsBusy) mUpdateWorker.RunWorkerAsync();
+                        }
 
                         foreach (BaseItem item in items)
                         {
@@ -1025,12 +1043,15 @@ namespace melleria.Os32PlugIns.FreeParameterInfo.Model
             if (_IsSafety)
             {
                 // Walk the parameter list and contact the itemns.
-                foreach (BaseItem Item in mChildren)
+                lock (mChildren)
                 {
-                    if (Item is ParameterItem)
+                    foreach (BaseItem Item in mChildren)
                     {
-                        ParameterItem pi = (ParameterItem)Item;
-                        pi.UpdateUnitSafetyInformation(Msg);
+                        if (Item is ParameterItem)
+                        {
+                            ParameterItem pi = (ParameterItem)Item;
+                            pi.UpdateUnitSafetyInformation(Msg);
+                        }
                     }
                 }
             }
@@ -1048,12 +1069,15 @@ namespace melleria.Os32PlugIns.FreeParameterInfo.Model
         {
             _IsSafety = IsSafety;
 
-            foreach (BaseItem Item in mChildren)
+            lock (mChildren)
             {
-                if (Item is ParameterItem)
+                foreach (BaseItem Item in mChildren)
                 {
-                    ParameterItem pi = (ParameterItem)Item;
-                    pi.UpdateIsSafety(_IsSafety);
+                    if (Item is ParameterItem)
+                    {
+                        ParameterItem pi = (ParameterItem)Item;
+                        pi.UpdateIsSafety(_IsSafety);
+                    }
                 }
             }
         }
