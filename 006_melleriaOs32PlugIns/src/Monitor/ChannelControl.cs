@@ -123,9 +123,9 @@ namespace melleria.Os32PlugIns.Monitor
                 int iaErg = cboxData.Items.Add(sErg);
             }
             // Setting index 0 raises SelectedIndexChanged, so the first variable is handed to the
-            // channel at once. The list must hold at least one entry, or this throws
-            // ArgumentOutOfRangeException.
-            cboxData.SelectedIndex = 0;
+            // channel at once. An empty list leaves the selection unset.
+            if (cboxData.Items.Count > 0)
+                cboxData.SelectedIndex = 0;
         }
 
         private void btnStartStop_Click(object sender, EventArgs e)
