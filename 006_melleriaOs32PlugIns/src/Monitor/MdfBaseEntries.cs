@@ -414,7 +414,7 @@ namespace melleria.Os32PlugIns.Monitor
                 }
 
                 //  lese Monitor Address Einträge
-                for (Int32 Index = MdfFile.cADDRESS_INDEX; Index <= MdfFile.cMONITOR_SIZE; ++Index)
+                for (Int32 Index = MdfFile.cADDRESS_INDEX; Index < MdfFile.cADDRESS_INDEX + MdfFile.cMONITOR_SIZE; ++Index)
                 {
                     string Address;
                     string Size;
