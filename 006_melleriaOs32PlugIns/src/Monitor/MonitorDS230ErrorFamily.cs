@@ -174,7 +174,7 @@ namespace melleria.Os32PlugIns.Monitor
             }
         }
         /// <summary>
-        /// The return value is always false, even after a successful write.
+        /// Returns true after a successful write.
         /// </summary>
         public bool Save()
         {
@@ -189,7 +189,7 @@ namespace melleria.Os32PlugIns.Monitor
             this._xmlDoc.AppendChild(XmlDoc);
             this._xmlDoc.InsertBefore(Decl, XmlDoc);
             this._xmlDoc.Save(this._FileInfo.FullName);
-            return false;
+            return true;
         }
         /// <summary>
         /// Only Root/Monitoring/Monitor is searched, and the last match wins.
