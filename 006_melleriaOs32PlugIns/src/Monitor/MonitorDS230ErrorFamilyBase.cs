@@ -187,8 +187,7 @@ namespace melleria.Os32PlugIns.Monitor
             }
         }
         /// <summary>
-        /// The return value is always false, even when the file is written, so callers cannot use
-        /// it to detect success.
+        /// Returns true when the file is written.
         /// </summary>
         public bool Save()
         {
@@ -204,7 +203,7 @@ namespace melleria.Os32PlugIns.Monitor
             this._xmlDoc.AppendChild(XmlDoc);
             this._xmlDoc.InsertBefore(Decl, XmlDoc);
             this._xmlDoc.Save(this._FileInfo.FullName);
-            return false;
+            return true;
         }
         /// <summary>
         /// Looks only at Root/Monitoring/Monitor. When there are several, the last Monitor found
