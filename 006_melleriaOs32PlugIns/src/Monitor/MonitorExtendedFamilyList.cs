@@ -67,7 +67,8 @@ namespace melleria.Os32PlugIns.Monitor
         public void Clear()
         {
             _Families.Clear();
-           
+            GenerateStandardEntry();
+            _Current = _Families["STANDARD"];
         }
         /// <summary>
         /// Checks if an entry of type StandardVersion exists in the dictionary
@@ -280,11 +281,19 @@ namespace melleria.Os32PlugIns.Monitor
             if (Source == null) return;
             foreach (MonitorExtendedFamily f in Source.Families.Values)
             {
-                // Exist upper-cases and cuts the name to five characters, but the indexer below
-                // uses f.Name exactly as given. The names therefore have to match the stored keys.
+                // Exist upper-cases and cuts the name to five characters, and the indexer below
+                // uses the same normalised key.
                 if (Exist(f.Name))
                 {
-                    MonitorExtendedFamily i = _Families[f.Name];
+                    String cmp = f.Name.ToUpper();
+                    if (!cmp.Equals("STANDARD"))
+                    {
+                        if (cmp.Length > 5)
+                        {
+                            cmp = cmp.Substring(0, 5);
+                        }
+                    }
+                    MonitorExtendedFamily i = _Families[cmp];
                     if (f.Version > i.Version)
                     {
 
