@@ -20,6 +20,7 @@ namespace melleria.Os32PlugIns.Monitor
     public void Clear()
     {
       _Families.Clear();
+      this.GenerateStandardEntry();
     }
     public bool Exist(string StandardVersion)
     {
