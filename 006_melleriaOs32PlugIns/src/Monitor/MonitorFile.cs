@@ -203,12 +203,12 @@ namespace melleria.Os32PlugIns.Monitor
             // through and Save returns false.
             switch (_Family.GetType().Name)
             {
-                case "MonitorDS230Family":
+                case "MonitorDS230FamilyBase":
                     MonitorDS230FamilyBase mdf;
                     mdf = (MonitorDS230FamilyBase)_Family;
                     return mdf.Save();
 
-                case "MonitorDS230ErrorFamily":
+                case "MonitorDS230ErrorFamilyBase":
                     MonitorDS230ErrorFamilyBase mef;
                     mef = (MonitorDS230ErrorFamilyBase)_Family;
                     return mef.Save();
@@ -247,7 +247,7 @@ namespace melleria.Os32PlugIns.Monitor
             }
             switch (TargetType)
             {
-                case "MonitorDS230Family":
+                case "MonitorDS230FamilyBase":
                     MonitorDS230FamilyBase src;
                     src = (MonitorDS230FamilyBase)Source.Family;
                     MonitorDS230FamilyBase tgt;
@@ -255,7 +255,7 @@ namespace melleria.Os32PlugIns.Monitor
                     tgt.Update(src);
                     break;
 
-                case "MonitorDS230ErrorFamily":
+                case "MonitorDS230ErrorFamilyBase":
                     MonitorDS230ErrorFamilyBase srcE;
                     srcE = (MonitorDS230ErrorFamilyBase)Source.Family;
                     MonitorDS230ErrorFamilyBase tgtE;
