@@ -47,12 +47,13 @@ namespace melleria.Os32PlugIns.Monitor
         public void Clear()
         {
             _Families.Clear();
+            GenerateStandardEntry();
+            _Current = _Families["SINGLE"].UnitList["STANDARD"];
         }
         
         public bool Exist(string Name)
         {
-            // Throws KeyNotFoundException if the "SINGLE" family is gone, so Clear leaves every
-            // lookup in this class broken.
+            // Throws KeyNotFoundException if the "SINGLE" family is gone.
             MonitorSingleFamily Family = _Families["SINGLE"];
             return Family.Exist(Name);
         }
@@ -202,9 +203,10 @@ namespace melleria.Os32PlugIns.Monitor
                     {
                         sUnitName = pMonitorUnit.Name;
                         _FirstEntry = pMonitorUnit.Name;
-                        // Throws ArgumentException if the name is already present, for example a
-                        // unit also named "STANDARD".
-                        _Families["SINGLE"].UnitList.Add(sUnitName, pMonitorUnit);
+                        // A name already present is replaced, except "STANDARD", which keeps the
+                        // built-in unit.
+                        if (sUnitName != "STANDARD")
+                            _Families["SINGLE"].UnitList[sUnitName] = pMonitorUnit;
                         break;
                     }
                 }
@@ -233,7 +235,8 @@ namespace melleria.Os32PlugIns.Monitor
                 {
                     sUnitName = pMonitorUnit.Name;
                     _FirstEntry = pMonitorUnit.Name;
-                    _Families["SINGLE"].UnitList.Add(sUnitName, pMonitorUnit);
+                    if (sUnitName != "STANDARD")
+                        _Families["SINGLE"].UnitList[sUnitName] = pMonitorUnit;
                     break;
                 }
             }
