@@ -2,6 +2,7 @@ extern alias Os60;
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using melleria.Os32PlugIns;
@@ -166,6 +167,25 @@ namespace melleria.Tests
 
             Click(Main.ToolStripMain, "Frequency");
             Assert.Null(Bound);
+        }
+
+        [Fact]
+        public void ANewFirmwareOfAFamilyTheUserAlreadyHasIsCopiedIntoTheUsersMonitorFiles()
+        {
+            // The update's source is the monitor folder beside the program; under the test runner
+            // that is not beside the runner, so the handler is pointed at it.
+            string Source = Path.Combine(Folder, "Monitoring", "Monitor");
+            string Target = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Os100", "Monitoring", "Monitor");
+            string Firmware = Path.Combine(Target, "DS230", "OsMonitorFile_DS230_DS23004A.xml");
+            File.Move(Firmware, Firmware.Replace("DS23004A", "DS23003A"));
+            File.WriteAllText(Path.Combine(Target, "Os100Monitor.xml"), File.ReadAllText(Path.Combine(Source, "Os100Monitor.xml")).Replace("DS23004A", "DS23003A"));
+            OS100MonitorConfigFileUpdateHandler Handler = new OS100MonitorConfigFileUpdateHandler();
+            typeof(OS100MonitorConfigFileUpdateHandler).GetField("_SourceMonitorDir", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Handler, new DirectoryInfo(Source));
+            typeof(OS100MonitorConfigFileUpdateHandler).GetField("_SourceFileList", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Handler, new FileInfo(Path.Combine(Source, "Os100Monitor.xml")));
+
+            Assert.True(Handler.Update());
+            Assert.True(File.Exists(Firmware));
+            Assert.Contains("DS23004A", File.ReadAllText(Path.Combine(Target, "Os100Monitor.xml")));
         }
     }
 }

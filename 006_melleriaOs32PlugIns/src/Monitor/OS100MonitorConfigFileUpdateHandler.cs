@@ -177,6 +177,15 @@ namespace melleria.Os32PlugIns.Monitor
                                 _TargetConfig.FileList.Families.Add(Targetfamily.Name.ToUpper(), Targetfamily);
 
                             }
+                            else
+                            {
+                                //Geänderte Firmwaredateien in die vorhandene Familie kopieren
+                                Os100MonitorInformationFamily Targetfamily = _TargetConfig.FileList.Families[FamilyName];
+                                foreach (Os100MonitorInformationFirmware firmware in Sourcefamily.Firmwares.Values)
+                                {
+                                    this.CopyFirmwareFile(firmware, TargetAktFamilyDir, Targetfamily);
+                                }
+                            }
                            
 
                         }
@@ -238,7 +247,7 @@ namespace melleria.Os32PlugIns.Monitor
 
                     //Kopieren
                     if (this.CopyFile(FirmwareSource, FirmwareTarget.FileInfo))
-                        Targetfamily.Firmwares.Add(FirmwareTarget.Name.ToUpper(), FirmwareTarget);
+                        Targetfamily.Firmwares[FirmwareTarget.Name.ToUpper()] = FirmwareTarget;
                  }
 
 
