@@ -112,9 +112,9 @@ namespace melleria.Os32PlugIns.Monitor
                 return false;
             }
             // Monitoring - Komponenten recycling
-            if (_CurrentComponent.IsBinded)
+            if (_CurrentComponent != null && _CurrentComponent.IsBinded)
             {
-                // Requires a current component, which AddComponent with IsCurrent true provides.
+                // Skipped while no current component has been set yet.
                 // It is unsubscribed only while it reports IsBinded.
                 _CurrentComponent.BindingChanged -= OnBindingChanged;
             }
