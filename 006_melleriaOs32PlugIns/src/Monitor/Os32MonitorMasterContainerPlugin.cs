@@ -92,7 +92,7 @@ namespace melleria.Os32PlugIns.Monitor
                 return false;
             }
 
-            if(_CurrentComponent.IsBinded)
+            if(_CurrentComponent != null && _CurrentComponent.IsBinded)
             {
                 // A new delegate instance still detaches the handler, because delegate removal
                 // matches target and method.
