@@ -2417,8 +2417,8 @@ namespace melleria.Os32PlugIns.Monitor
 
             if (_FileInfo != null)
             {
-                // The file is saved without creating its folder first. If Os100\Configs does not
-                // exist, Save throws and the exception goes to the button click.
+                // The folder Os100\Configs is created first if it does not exist yet.
+                _FileInfo.Directory.Create();
                 _xmlDoc.Save(_FileInfo.FullName);
             }
         }
