@@ -113,6 +113,10 @@ namespace melleria.Os32PlugIns.Monitor
             set
             {
                 _Parent = value;
+                if (value != null)
+                {
+                    _FamilyName = value.Name;
+                }
                 // Setting the parent rebuilds the file path, because the path depends on the
                 // parent's directory.
                 BuildFileInfo();
@@ -490,11 +494,11 @@ namespace melleria.Os32PlugIns.Monitor
             var thisStandardVersion = _StandardVersion.Substring(0, 5);
             var otherStandardVersion = other.StandardVersion.Substring(0, 5);
 
-            // Equality needs the same first five characters of the standard version and the same
-            // software version, both case-sensitive.
+            // Equality needs the same first five characters of the standard version, case-sensitive,
+            // and the same software version, both upper-cased.
             if (!thisStandardVersion.Equals(otherStandardVersion)) { return false; }
 
-            return (_SoftwareVersion.Equals(other.SoftwareVersion));
+            return (SoftwareVersion.Equals(other.SoftwareVersion));
 
         }
 
