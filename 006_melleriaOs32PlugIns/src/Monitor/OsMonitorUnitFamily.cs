@@ -273,6 +273,12 @@ namespace melleria.Os32PlugIns.Monitor
 
 
       // The indexer also sets _Current as a side effect, so each call here reassigns it.
+      if (this[SoftwareVersion] == null)
+      {
+        _Current = _UnitList[SoftwareVersion.ToUpper()];
+        return;
+      }
+
       if (this[SoftwareVersion] is OsMonitorUnitSafety)
       {
         _Current = (OsMonitorUnitSafety)this[SoftwareVersion];
