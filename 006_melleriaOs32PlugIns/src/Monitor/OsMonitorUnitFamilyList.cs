@@ -261,7 +261,7 @@ namespace melleria.Os32PlugIns.Monitor
                 }
                 else if (StandardVersion.ToUpper().Equals("SAFETYSTANDARD"))
                 {
-                    _Current = _Families["SAFETYSTANDARD"];
+                    _Current = _Families.ContainsKey("SAFETYSTANDARD") ? _Families["SAFETYSTANDARD"] : _Families["STANDARD"];
                 }
                 else
                 {
