@@ -87,6 +87,7 @@ namespace melleria.Os32PlugIns.Monitor
         {
             get
             {
+                _FirmwareTestGL.Generate(new List<string>(_UnitList.Keys).ToArray());
                 string SearchKey = _FirmwareTestGL.SearchValidEntry(SoftwareVersion);
                 if (_UnitList.ContainsKey(SearchKey) == false)
                 {
