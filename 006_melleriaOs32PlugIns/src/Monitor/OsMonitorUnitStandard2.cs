@@ -266,8 +266,8 @@ namespace melleria.Os32PlugIns.Monitor
                 return false;
             }
 
-            // Throws when the unit has no parent.
-            if (_Parent.Name.Equals(Hilf.ToUpper()) == false)
+            // The saved family holds the family name, the first five characters of the version.
+            if (FamilyName.Equals(Hilf.ToUpper()) == false)
             {
                 return false;
             }
