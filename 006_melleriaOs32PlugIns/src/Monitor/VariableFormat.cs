@@ -79,13 +79,13 @@ namespace melleria.Os32PlugIns.Monitor
       {
         case eVariableSize.c8Bit:
           // Masking keeps only the low byte, so a negative input shows as its two's complement
-          // byte: -1 becomes 255 in decimal, FF in hex, 11111111 in binary. Sign is not consulted
-          // here.
+          // byte: FF in hex, 11111111 in binary. Decimal follows Sign: -1 if signed, 255 if
+          // unsigned.
           Ergebnis = InterConvert((byte)(Value & 0xff));
           break;
         case eVariableSize.c16Bit:
-          // Casting to char keeps the low 16 bits as an unsigned value, so -1 shows as 65535 in
-          // decimal and FFFF in hex.
+          // Casting to char keeps the low 16 bits as an unsigned value, so -1 shows as FFFF in
+          // hex; decimal follows Sign: -1 if signed, 65535 if unsigned.
           Ergebnis = InterConvert((char)(Value & 0xffff));
           break;
         default:
@@ -107,7 +107,7 @@ namespace melleria.Os32PlugIns.Monitor
           Ergebnis = GetHex(Value);
           break;
         default:
-          int InnerValue = Value;
+          int InnerValue = mSign == eVariableSign.Yes ? (int)unchecked((sbyte)Value) : (int)Value;
           Ergebnis = InnerValue.ToString();
           break;
       }
@@ -126,7 +126,7 @@ namespace melleria.Os32PlugIns.Monitor
           Ergebnis = GetHex(Value);
           break;
         default:
-          int InnerValue = Value;
+          int InnerValue = mSign == eVariableSign.Yes ? (int)unchecked((Int16)Value) : (int)Value;
           Ergebnis = InnerValue.ToString();
           break;
       }
@@ -145,7 +145,7 @@ namespace melleria.Os32PlugIns.Monitor
           Ergebnis = GetHex(Value);
           break;
         default:
-          Ergebnis = Value.ToString();
+          Ergebnis = mSign == eVariableSign.Yes ? Value.ToString() : unchecked((UInt32)Value).ToString();
           break;
       }
       return Ergebnis;
