@@ -706,13 +706,26 @@ namespace melleria.Os32PlugIns.Monitor
         {
             if (Source == null) return false;
 
-            // All pages are replaced with copies made from Source. Current is not reset and can
-            // still point to a page that has been removed.
+            // All pages are replaced with copies made from Source. Current is then set to the new
+            // page with the selected id, or the default page when that id no longer exists.
             _Entries.Clear();
             foreach (Variablen ZEntry in Source.Entries.Values)
             {
                 Variablen NewVar = new Variablen(ZEntry);
                 _Entries.Add(NewVar.Id, NewVar);
+            }
+
+            if (Exist(_Select))
+            {
+                SetCurrent(_Select);
+            }
+            else if (Exist(_Default))
+            {
+                SetCurrent(_Default);
+            }
+            else
+            {
+                _Current = null;
             }
 
             return true;
