@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using melleria.Os32PlugIns.UnitPlugIns;
 using melleria.Os32PlugIns.Wrapper;
@@ -420,6 +421,7 @@ namespace melleria.Os32PlugIns.Monitor
             UnitPlugIns.NewFirmwareStructure.sMonitor ts;
             UnitPlugIns.NewFirmwareStructure.MonitorTestData loadmonitortestdata = new UnitPlugIns.NewFirmwareStructure.MonitorTestData();
             int offset = 0;
+            int loadedcount = 0;
             // Steps one record size at a time; a trailing partial record is rejected by
             // ByteArrayToStruct and simply skipped.
             while (ilen > offset)
@@ -430,6 +432,7 @@ namespace melleria.Os32PlugIns.Monitor
 
                     ts = (UnitPlugIns.NewFirmwareStructure.sMonitor)myitem;
                     loadmonitortestdata.Add(ts);
+                    ++loadedcount;
                 }
                 offset += iStructSize;
             }
@@ -455,9 +458,10 @@ namespace melleria.Os32PlugIns.Monitor
                 return false;
             }
 
-            // Always updates exactly 30 children, so the set, the decoded monitors and the value
-            // array each need at least 30 entries or this throws.
-            for (int i = 0; i < 30; ++i)
+            // Updates as many children as the set, the decoded monitors and the value array
+            // all provide.
+            int updatecount = Math.Min(Math.Min(loadedcount, mhwarr.Length), target.Children.Count());
+            for (int i = 0; i < updatecount; ++i)
             {
                 target.Children[i].UpdateWithNewParotocollData(loadmonitortestdata.Monitors[i],mhwarr[i]);
 
