@@ -313,12 +313,12 @@ namespace melleria.Os32PlugIns.Output
         public XmlNode ToXml() {
             XmlNode current = GetNewNode("OutputItem");
 
-            current.AppendChild(GetNewNode("Name", mName));
-            XmlNode xLanguageItem = GetNewNode("LanguageItem");
+            current.AppendChild(current.OwnerDocument.ImportNode(GetNewNode("Name", mName), true));
+            XmlNode xLanguageItem = current.OwnerDocument.ImportNode(GetNewNode("LanguageItem"), true);
             current.AppendChild(xLanguageItem);
 
-            current.AppendChild(GetNewNode("Id", mId.ToString()));
-            current.AppendChild(GetNewNode("Command_Bit", mCommand_Bit.ToString()));
+            current.AppendChild(current.OwnerDocument.ImportNode(GetNewNode("Id", mId.ToString()), true));
+            current.AppendChild(current.OwnerDocument.ImportNode(GetNewNode("Command_Bit", mCommand_Bit.ToString()), true));
 
             return current;
         }
@@ -332,8 +332,8 @@ namespace melleria.Os32PlugIns.Output
         private XmlNode GetNewNode(string Name, string Value)
         {
             XmlDocument ADocument = new XmlDocument();
-            XmlElement current = ADocument.CreateElement("Name");
-            current.Value = Value;
+            XmlElement current = ADocument.CreateElement(Name);
+            current.InnerText = Value;
             return current;
         }
         #endregion
