@@ -258,13 +258,14 @@ namespace melleria.Os32PlugIns.Output
         public XmlNode ToXml()
         {
             XmlNode current = GetNewNode("OutputItem");
+            XmlDocument doc = current.OwnerDocument;
 
-            current.AppendChild(GetNewNode("Name", mName));
-            XmlNode xLanguageItem = GetNewNode("LanguageItem");
+            current.AppendChild(doc.ImportNode(GetNewNode("Name", mName), true));
+            XmlNode xLanguageItem = doc.ImportNode(GetNewNode("LanguageItem"), true);
             current.AppendChild(xLanguageItem);
 
-            current.AppendChild(GetNewNode("Id", mId.ToString()));
-            current.AppendChild(GetNewNode("Command_Bit", mCommand_Bit.ToString()));
+            current.AppendChild(doc.ImportNode(GetNewNode("Id", mId.ToString()), true));
+            current.AppendChild(doc.ImportNode(GetNewNode("Command_Bit", mCommand_Bit.ToString()), true));
 
             return current;
         }
@@ -278,8 +279,8 @@ namespace melleria.Os32PlugIns.Output
         private XmlNode GetNewNode(string Name, string Value)
         {
             XmlDocument ADocument = new XmlDocument();
-            XmlElement current = ADocument.CreateElement("Name");
-            current.Value = Value;
+            XmlElement current = ADocument.CreateElement(Name);
+            current.InnerText = Value;
             return current;
         }
 
@@ -292,9 +293,9 @@ namespace melleria.Os32PlugIns.Output
         {
             if (XmlDoc == null) return null;
             XmlNode current = XmlDoc.CreateElement("OutputItem");
-            current.AppendChild(GetNewNode("Name", mName));
-            current.AppendChild(GetNewNode("Id", mId.ToString()));
-            current.AppendChild(GetNewNode("Command_Bit", mCommand_Bit.ToString()));
+            current.AppendChild(XmlDoc.ImportNode(GetNewNode("Name", mName), true));
+            current.AppendChild(XmlDoc.ImportNode(GetNewNode("Id", mId.ToString()), true));
+            current.AppendChild(XmlDoc.ImportNode(GetNewNode("Command_Bit", mCommand_Bit.ToString()), true));
             return current;
         }
 
