@@ -202,6 +202,10 @@ namespace melleria.Os32PlugIns.ParameterFile
                     return false;
                 }
                 _xmlDoc.Load(FullFilePath);
+                if (!FullFilePath.Equals(_FullFilePath))
+                {
+                    UpdatePath(FullFilePath);
+                }
                 _FileType = eFileType.cXmlFile;
                 _Os32Data.Clear();
                 _Os32Data.Key = FullFilePath;
