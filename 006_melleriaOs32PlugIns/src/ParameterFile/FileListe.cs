@@ -126,8 +126,8 @@ namespace melleria.Os32PlugIns.ParameterFile
                 // stay and only the active key moves.
                 if (_Entries.ContainsKey(_ActiveFileKey))
                     _Entries.Remove(_ActiveFileKey);
-                // Add throws if Key already belongs to another entry that is not the active one.
-                _Entries.Add(Key, NewEntry);
+                // An entry that Key already belongs to is replaced.
+                _Entries[Key] = NewEntry;
                 _ActiveFileKey = Key;
             }
 
@@ -263,10 +263,8 @@ namespace melleria.Os32PlugIns.ParameterFile
             // The old path is dropped before the new one is added, so the list never holds both
             // the old and the copied entry.
             _Entries.Remove(_ActiveFileKey);
-            // Dictionary.Add throws if FullPath is already a key other than the active one, which
-            // leaves the old entry removed and the active key pointing to a path that is no longer
-            // listed.
-            _Entries.Add(FullPath, NewEntry);
+            // A listed entry of that path is replaced, as the host's ActivateFile does.
+            _Entries[FullPath] = NewEntry;
 
             _ActiveFileKey = FullPath;
             // Saving happens after the list and active key are updated, so a failing save still
