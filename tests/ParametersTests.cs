@@ -150,15 +150,22 @@ namespace melleria.Tests
         {
             Liste.ReadAll();
             melleria.controls.HeadLine HeadLine = PlugIn.Interface.Controls.OfType<melleria.controls.HeadLine>().Single();
+            // The tree shows the first menu's parameters, and its worker has taken them in.
+            ParameterListModel Model = (ParameterListModel)PlugIn.Interface.Controls.OfType<TreeViewAdv>().Single().Model;
+            RootItem Root = Model.GetChildren(new TreePath()).Cast<RootItem>().First();
+            ParameterItem Shown = Model.GetChildren(new TreePath(new object[] { Root })).OfType<ParameterItem>().First();
+            System.Threading.Thread.Sleep(500);
             PlugIn.SetToSafetyUnit(true);
 
             PlugIn.UpdateUnitSafetyInformation(new SafetyUnitInformationMessage(eSafetyUnitStates.StateNormal, eSafetyUnitErrorStates.NoError));
             Assert.False(Speed.TakeValue("6.0"));
             Assert.Equal("Parameters: LOCKED", HeadLine.HeadLineText);
+            Assert.False(Shown.ContextMenuStrip.Enabled);
 
             PlugIn.UpdateUnitSafetyInformation(new SafetyUnitInformationMessage(eSafetyUnitStates.StateProgramming, eSafetyUnitErrorStates.NoError));
             Assert.True(Speed.TakeValue("6.0"));
             Assert.Equal("Parameters", HeadLine.HeadLineText);
+            Assert.True(Shown.ContextMenuStrip.Enabled);
         }
 
         [Fact]

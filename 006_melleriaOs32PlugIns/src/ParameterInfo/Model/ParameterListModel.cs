@@ -17,6 +17,7 @@ namespace melleria.Os32PlugIns.ParameterInfo.Model
     {
         #region private member
         private List<BaseItem> mChildren;
+        private List<ParameterItem> mShownItems = new List<ParameterItem>();
         private bool mShowAll;
 
         private Menues mMenues;
@@ -85,12 +86,18 @@ namespace melleria.Os32PlugIns.ParameterInfo.Model
         /// </summary>
         private void UpdateTree(object sender, DoWorkEventArgs e)
         {
-            // This loop removes items from mChildren, so once it finishes the safety updates below
-            // no longer reach those items.
-            while (mChildren.Count > 0)
+            // This loop removes items from mChildren. The safety updates below reach shown
+            // parameter items through mShownItems.
+            while (true)
             {
-                BaseItem item = mChildren[0] as BaseItem;
-                mChildren.RemoveAt(0);
+                BaseItem item;
+                lock (mChildren)
+                {
+                    if (mChildren.Count == 0)
+                        break;
+                    item = mChildren[0] as BaseItem;
+                    mChildren.RemoveAt(0);
+                }
 
                 if (item is RootItem)
                     ;// Do nothing
@@ -118,8 +125,8 @@ namespace melleria.Os32PlugIns.ParameterInfo.Model
         }
 
         /// <summary>
-        /// Builds the path from the item up to its RootItem, leaving the RootItem out. The stack
-        /// reverses the walk, so for a parameter under root R the path holds only the parameter.
+        /// Builds the path from the item up to and including its RootItem. The stack reverses the
+        /// walk, so for a parameter under root R the path holds R and then the parameter.
         /// The loop requires that every item reaches a RootItem. A null parent would throw on
         /// item.Parent.
         /// </summary>
@@ -132,6 +139,7 @@ namespace melleria.Os32PlugIns.ParameterInfo.Model
                 stack.Push(item);
                 item = item.Parent;
             }
+            stack.Push(item);
             return new TreePath(stack.ToArray());
         }
 
@@ -210,7 +218,7 @@ namespace melleria.Os32PlugIns.ParameterInfo.Model
                                 item.Scheduler = plugIn.Scheduler;
                                 item.ItemChanged += new EventHandler(OnItemChanged);
                                 // New items take the current safety mode, because UpdateIsSafety
-                                // only reaches items still held in mChildren.
+                                // only reaches items already shown.
                                 item.UpdateIsSafety(_IsSafety);
                                 if (mShowAll)
                                     items.Add(item);
@@ -224,7 +232,12 @@ namespace melleria.Os32PlugIns.ParameterInfo.Model
                         }
                         // Items are queued before the worker starts, so the worker sees them. If
                         // it is already busy, its running loop picks them up instead.
-                        mChildren.AddRange(items);
+                        lock (mChildren)
+                        {
+                            mChildren.AddRange(items);
+                            mShownItems.RemoveAll(i => i.Parent is RootItem && ((RootItem)i.Parent).Menu == menu);
+                            mShownItems.AddRange(items.OfType<ParameterItem>());
+                        }
                         if (!mUpdateWorker.IsBusy)
                             mUpdateWorker.RunWorkerAsync();
                         // The items are yielded after the worker is started, so the view may get
@@ -336,20 +349,24 @@ namespace melleria.Os32PlugIns.ParameterInfo.Model
 
         public void SetOffLineState(bool State)
         {
+            lock (mChildren)
             foreach (BaseItem item in mChildren)
             {
             }
         }
 
         /// <summary>
-        /// Forwards the message only in safety mode, and only to parameter items still in
-        /// mChildren.
+        /// Forwards the message only in safety mode, and only to parameter items currently
+        /// shown.
         /// </summary>
         public void UpdateUnitSafetyInformation(SafetyUnitInformationMessage Msg)
         {
             if (_IsSafety)
             {
-                foreach (BaseItem item in mChildren)
+                ParameterItem[] shown;
+                lock (mChildren)
+                    shown = mShownItems.ToArray();
+                foreach (BaseItem item in shown)
                 {
                     if (item is ParameterItem)
                     {
@@ -369,7 +386,10 @@ namespace melleria.Os32PlugIns.ParameterInfo.Model
         public void UpdateIsSafety(bool IsSafety)
         {
             _IsSafety = IsSafety;
-            foreach (BaseItem item in mChildren)
+            ParameterItem[] shown;
+            lock (mChildren)
+                shown = mShownItems.ToArray();
+            foreach (BaseItem item in shown)
             {
                 if (item is ParameterItem)
                 {
