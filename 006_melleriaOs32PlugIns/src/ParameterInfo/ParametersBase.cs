@@ -136,6 +136,8 @@ namespace melleria.Os32PlugIns.ParameterInfo
         public object Clone()
         {
             ParametersBase item = (ParametersBase)MemberwiseClone();
+            GC.SuppressFinalize(item);
+            GC.SuppressFinalize(this);
             return item;
         }
 
