@@ -95,7 +95,7 @@ namespace melleria.Os32PlugIns
                         case 5: Default = "19200"; break;
                         case 6: Default = "38400"; break;
                         case 7: Default = "56000"; break;
-                        case 8: Default = "57200"; break;
+                        case 8: Default = "57600"; break;
                         case 9: Default = "76800"; break;
                         case 10: Default = "115200"; break;
                         default: break;
