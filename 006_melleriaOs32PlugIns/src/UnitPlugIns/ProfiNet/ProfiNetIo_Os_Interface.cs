@@ -43,6 +43,7 @@ namespace melleria.Os32PlugIns.UnitPlugIns.ProfiNet
                 E.MacAddress[2] = 0;
                 E.MacAddress[3] = 0;
                 E.MacAddress[4] = 0;
+                E.MacAddress[5] = 0;
                 
                 E.Reserved[0] = 0;
                 E.Reserved[1] = 0;
@@ -85,6 +86,7 @@ namespace melleria.Os32PlugIns.UnitPlugIns.ProfiNet
                 E.MacAddress[2] = 0;
                 E.MacAddress[3] = 0;
                 E.MacAddress[4] = 0;
+                E.MacAddress[5] = 0;
 
                 E.Reserved[0] = 0;
                 E.Reserved[1] = 0;
