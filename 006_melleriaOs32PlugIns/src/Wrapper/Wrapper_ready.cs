@@ -18,10 +18,10 @@ namespace melleria.Os32PlugIns.Wrapper
 		#region Implementation of IFile
 		private UnitId _UnitId = null;
 		/// <summary>
-		/// This field is static, so every constructor call replaces the pipe. MailBox on every
-		/// existing adapter then returns the mailbox of the most recently created one.
+		/// Each adapter holds its own pipe, created in the constructor, and MailBox returns
+		/// the mailbox of that pipe.
 		/// </summary>
-		private static MailBoxPipe _MailPipe = null;
+		private MailBoxPipe _MailPipe = null;
 
 		public IMailBox MailBox { get { return _MailPipe.MailBoxExtern; } }
 
