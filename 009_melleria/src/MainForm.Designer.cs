@@ -520,7 +520,7 @@ namespace melleria
             string[] values = PostCondition.Split( ',' );
             for( int i = 0; i < values.Length; i++ )
             {
-               string item = values[ i ].ToUpper();
+               string item = values[ i ].ToUpper().Trim();
                switch( item )
                {
                   case "ENABLE":
@@ -640,7 +640,7 @@ namespace melleria
             string[] values = PostCondition.Split( ',' );
             for( int i = 0; i < values.Length; i++ )
             {
-               string item = values[ i ].ToUpper();
+               string item = values[ i ].ToUpper().Trim();
                switch( item )
                {
                   case "ENABLE":
@@ -732,6 +732,16 @@ namespace melleria
       /// <param name="e"></param>
       private void ad_CheckForUpdateCompleted( object sender, System.Deployment.Application.CheckForUpdateCompletedEventArgs e )
       {
+         if( e.Error != null )
+         {
+            MessageBox.Show( "ERROR: Could not retrieve new version of the application. Reason: \n" + e.Error.Message + "\nPlease report this error to the system administrator." );
+            return;
+         }
+         else if( e.Cancelled == true )
+         {
+            MessageBox.Show( "The update was cancelled." );
+            return;
+         }
          // just for info
          System.Version AvailableVersion     = e.AvailableVersion;
          bool Cancelled                      = e.Cancelled;
@@ -744,15 +754,6 @@ namespace melleria
          //
          System.Deployment.Application.ApplicationDeployment ad = System.Deployment.Application.ApplicationDeployment.CurrentDeployment;
          System.Deployment.Application.UpdateCheckInfo Info = ad.CheckForDetailedUpdate();
-         if( e.Error != null )
-         {
-            MessageBox.Show( "ERROR: Could not retrieve new version of the application. Reason: \n" + e.Error.Message + "\nPlease report this error to the system administrator." );
-            return;
-         }
-         else if( e.Cancelled == true )
-         {
-            MessageBox.Show( "The update was cancelled." );
-         }
          if( e.UpdateAvailable )
          {
             this.sizeOfUpdate = e.UpdateSizeBytes;
