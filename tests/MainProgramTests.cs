@@ -175,5 +175,45 @@ namespace melleria.Tests
             Assert.Equal("new A", File.ReadAllText(Path.Combine(Target, "A.txt")));
             Assert.Equal("old B", File.ReadAllText(Path.Combine(Target, "B.txt")));
         }
+
+        [Fact]
+        public void ADocumentThatFailsToDownloadIsReportedAndDownloadAllIsOfferedAgain()
+        {
+            string Root = Path.Combine(Scratch, "missing");
+            if (Directory.Exists(Root))
+                Directory.Delete(Root, true);
+            string Site = Path.Combine(Root, "site", "Data", "Docs");
+            string Target = Path.Combine(Root, "Os60", "Data", "Docs");
+            Directory.CreateDirectory(Site);
+            Directory.CreateDirectory(Target);
+            Directory.CreateDirectory(Path.Combine(Root, "exe", "Working"));
+            string List = "<Os60><Data><Docs DateOfRelease=\"{0}\"><File Name=\"A.txt\" DateOfRelease=\"{0}\" /></Docs></Data></Os60>";
+            File.WriteAllText(Path.Combine(Site, "Os60FileListDocs.xml"), string.Format(List, "20240315"));
+            File.WriteAllText(Path.Combine(Target, "Os60FileListDocs.xml"), string.Format(List, "20230101"));
+            File.WriteAllText(Path.Combine(Site, "A.txt"), "new A");
+            File.WriteAllText(Path.Combine(Target, "A.txt"), "old A");
+
+            string Url;
+            HttpListener Server = DownloadToolTests.Serve(Path.Combine(Root, "site"), out Url);
+
+            using (frmUpdate Update = new frmUpdate())
+            {
+                Update.InitConfigParameterList(new Uri(Url + "/"), new DirectoryInfo(Path.Combine(Root, "exe")), new DirectoryInfo(Path.Combine(Root, "Os60")));
+                Update.SetUpdateConfiguration(eUpdateConfiguration.eDocumentenUpdate);
+                Update.Show();
+                ToolStrip Bar = (ToolStrip)Update.Controls.Find("toolStrip", true).Single();
+                Bar.Items["toolStripButtonCheckforUpdates"].PerformClick();
+                WaitFor(() => Bar.Items["tsbtnDownloadNewer"].Enabled);
+                // The document is gone from the server between the check and the download.
+                File.Delete(Path.Combine(Site, "A.txt"));
+                Bar.Items["tsbtnDownloadNewer"].PerformClick();
+                WaitFor(() => Bar.Items["tsbtnDownloadNewer"].Enabled);
+                ListView Info = (ListView)Update.Controls.Find("lvwDowloadInfo", true).Single();
+                Assert.Contains(Info.Items.Cast<ListViewItem>(), Entry => Entry.Text.StartsWith("---->Error: "));
+            }
+            Server.Stop();
+
+            Assert.Equal("old A", File.ReadAllText(Path.Combine(Target, "A.txt")));
+        }
     }
 }

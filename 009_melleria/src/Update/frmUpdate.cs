@@ -1118,6 +1118,11 @@ namespace melleria.Update
         #region method tsbtnDownloadNewer_Click
         private void tsbtnDownloadNewer_Click(object sender, EventArgs e)
         {
+            if (_BgWDownload.IsBusy == true)
+            {
+                lvwDowloadInfo.Items.Add("----> (please wait until the downloading is finished)");
+                return;
+            }
             DownloadStartObjekt dStartNewer = new DownloadStartObjekt(eDownloadType.eNewerFiles, null);
             _BgWDownload.RunWorkerAsync(dStartNewer);
             tsbtnDownloadNewer.Enabled = false;
@@ -1129,6 +1134,11 @@ namespace melleria.Update
         private void tsbtnDownloadSelect_Click(object sender, EventArgs e)
         {
 
+            if (_BgWDownload.IsBusy == true)
+            {
+                lvwDowloadInfo.Items.Add("----> (please wait until the downloading is finished)");
+                return;
+            }
             DownloadStartObjekt dStartNewer = new DownloadStartObjekt(eDownloadType.eSelectFiles, null);
             _BgWDownload.RunWorkerAsync(dStartNewer);
             tsbtnDownloadNewer.Enabled = false;
@@ -1367,7 +1377,13 @@ namespace melleria.Update
         #region method _BgWDownload_RunWorkerCompleted
         void _BgWDownload_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
-            
+            if (e.Error != null)
+            {
+                ListViewItem Item = new ListViewItem("---->Error: " + e.Error.Message);
+                Item.ForeColor = System.Drawing.Color.Red;
+                lvwDowloadInfo.Items.Add(Item);
+                tsbtnDownloadNewer.Enabled = listViewConsumerWorking.Items.Count > 0;
+            }
 		}
         #endregion
         #region method Download_DownloadEnd
