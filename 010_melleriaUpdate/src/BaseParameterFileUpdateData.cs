@@ -126,7 +126,14 @@ namespace melleria.Update
             // es ist noch kein Directory vorhanden
             if (_TargetInformation.FileInfo == null)
             {
-                CopyDirectory(_SourceInformation.DirectoryInfo, _TargetInformation.DirectoryInfo, true);
+                DirectoryInfo targetDirectory = new DirectoryInfo(correctTargetName);
+                if (!targetDirectory.Exists)
+                {
+                    targetDirectory.Create();
+                    targetDirectory = new DirectoryInfo(correctTargetName);
+                }
+                if (!CopyDirectory(_SourceInformation.DirectoryInfo, targetDirectory, true))
+                    OnCopyError("Copy of directory " + correctSourceName + " failed.", ref _SourceInformation, ref _TargetInformation);
                 OnCopyEnd("Copy of files finished.", ref _SourceInformation, ref _TargetInformation);
                 _IsRunning = false;
                 return;
@@ -168,9 +175,7 @@ namespace melleria.Update
                                 return;
                             }
 
-                            // A false result is reported as an error, but CopyFirmwareFile always
-                            // returns true, so files that fail to copy are still counted as
-                            // copied.
+                            // A false result is reported as an error.
                             if (CopyFirmwareFile(sourcefirmware, directory, ref targetfamily))
                             {
                                 fileCounter++;
@@ -268,11 +273,13 @@ namespace melleria.Update
 
                 if (CopyFile(sourceFile, targetFirmware.FileInfo  ))
                 {
-                    // Add throws ArgumentException when the family already has this firmware name,
+                    // An entry the family already has under this firmware name is replaced,
                     // for example when a changed version replaces a target entry.
-                    Targetfamily.Firmwares.Add(targetFirmware.Name.ToUpper(), targetFirmware);
+                    Targetfamily.Firmwares[targetFirmware.Name.ToUpper()] = targetFirmware;
                     Targetfamily.NewUpdateEntries = true;
                 }
+                else
+                    return false;
             }
             return true;
         }
