@@ -313,9 +313,9 @@ namespace melleria.Update
                 TargetFirmware.SetXmlHelper(ref this._TargetInformation.XmlHelper);
                 if (CopyFile(FileSource, TargetFirmware.FileInfo))
                 {
-                    // Add throws when the family already holds this name, which is the case when a
+                    // The entry replaces any one of the same name, which is the case when a
                     // changed file is copied over an entry the target index already lists.
-                    Targetfamily.Firmwares.Add(TargetFirmware.Name.ToUpper(), TargetFirmware);
+                    Targetfamily.Firmwares[TargetFirmware.Name.ToUpper()] = TargetFirmware;
                     Targetfamily.NewUpdateEntries = true;
                 }
                 else
