@@ -244,13 +244,16 @@ namespace melleria.Update
                 if (CopyFile(overwritefile, NewFirmwareInfo.FileInfo))
                 {
                     // neuen FirmwareEntry zum Information-Entry hinzufügen
-                    Targetfamily.Firmwares.Add(NewFirmwareInfo.Name.ToUpper(), NewFirmwareInfo);
+                    Targetfamily.Firmwares[NewFirmwareInfo.Name.ToUpper()] = NewFirmwareInfo;
                     // Family als geändert markieren
                     Targetfamily.NewUpdateEntries = true;
                 }
+                else
+                {
+                    return false;
+                }
             }
-            // True is returned even when the copy failed, so the caller's error branch is never
-            // taken.
+            // True is returned when the copy succeeded or the firmware was skipped.
             return true;
         }
         /// <summary>
