@@ -50,6 +50,8 @@ namespace melleria.Update
             {
                 return;
             }
+            _Parent = Parent;
+            _VerwendungsType = Parent.VerwendungsType;
             _Name = Source.Name;
             // The family folder is the parent's folder plus the family name, e.g. "C:\Target" and
             // "ABC" give "C:\Target\ABC".
@@ -563,6 +565,7 @@ namespace melleria.Update
             }
 
             _FileName = FileName;
+            _Version = ParseVersion(_FileName);
             // The file path is the family folder plus the file name; whether the file exists is
             // left to the caller.
             _FileInfo = new FileInfo(_DirectoryInfo.FullName + "\\" + _FileName);
