@@ -158,6 +158,8 @@ namespace melleria.Update
             if (Parent == null) return;
             if (Source == null) return;
 
+            this._Parent = Parent;
+            this._VerwendungsType = Parent.VerwendungsType;
             this._Name = Source.Name;
             // The family directory is the parent directory plus the family name; the source's
             // firmwares are not copied.
