@@ -97,6 +97,7 @@ namespace melleria.Update
             this._Name = Source.Name;
             this._FileName = Source.FileName;
             this._OsMonitorType = Source.OsMonitorType;
+            this._Version = ParseVersion(this._FileName);
             // The directory is taken from the new parent, not from the source, so the copy points
             // at the parent's folder.
             this._DirectoryInfo = new DirectoryInfo(_Parent.DirectoryInfo.FullName);
