@@ -225,9 +225,9 @@ namespace melleria.Update
                         {
                             if (NewFamily.Firmwares.Count > 0)
                             {
-                                // Add throws if a second family with the same five-character
-                                // prefix appears, for example "AB123" twice.
-                                _Families.Add(Familyname, NewFamily);
+                                // A second family with the same five-character prefix,
+                                // for example "AB123" twice, is skipped.
+                                if (!_Families.ContainsKey(Familyname)) _Families.Add(Familyname, NewFamily);
                             }
                         }
                     }
