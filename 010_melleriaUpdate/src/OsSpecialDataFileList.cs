@@ -88,7 +88,8 @@ namespace melleria.Update
                 string key = keylist[cnt];
                 OsSpecialDataFile item = _Entries[key];
                 // The target check looks for the target name next to the entry's file; an entry
-                // without FileInfo would throw here, unlike the source check.
+                // without FileInfo is dropped, as in the source check.
+                if (item.FileInfo == null) { _Entries.Remove(key); NeedRefresh = true; continue; }
                 string testname = System.IO.Path.Combine(item.FileInfo.DirectoryName, item.TargetName);
                 FileInfo test = new FileInfo(testname);
                 if (!test.Exists) { _Entries.Remove(key); NeedRefresh = true; }
