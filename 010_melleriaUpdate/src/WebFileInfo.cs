@@ -46,7 +46,7 @@ namespace melleria.Update
 
             foreach (XmlAttribute item in Root.Attributes)
             {
-                switch (item.Name.ToUpper())
+                switch (item.Name.ToUpperInvariant())
                 {
                     case "NAME":
                         {
@@ -111,9 +111,9 @@ namespace melleria.Update
             string[] parts = Uri.Segments;
             int cnt = parts.Length;
            _FileName = parts[cnt - 1];
-            // Replace removes every occurrence of "/" plus the file name, not only the last one,
-            // so a folder sharing the file's name is also stripped.
-            _UriPaths = test.Replace( "/" + _FileName, "");
+            // Only the last occurrence of "/" plus the file name is removed; a root URI keeps its text.
+            int idx = _FileName == "/" ? -1 : test.LastIndexOf("/" + _FileName, StringComparison.Ordinal);
+            _UriPaths = idx < 0 ? test : test.Remove(idx, _FileName.Length + 1);
         }
     }
 }
