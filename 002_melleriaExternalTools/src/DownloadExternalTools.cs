@@ -359,9 +359,8 @@ namespace melleria.ExternalTools
 			{
 				return _GetArgumentString.Invoke(Arguments);
 			}
-			// Without a callback the configured Arguments are dropped and an empty string is
-			// passed on.
-			return "";
+			// Without a callback the configured Arguments are passed on as they are.
+			return Arguments;
 		}
 
 		/// <summary>

@@ -348,7 +348,7 @@ namespace melleria.ExternalTools
 			{
 				return _GetArgumentString.Invoke(Arguments);
 			}
-			return "";
+			return Arguments;
 		}
 
 		private bool Execute(string ArgumentString)
@@ -596,11 +596,13 @@ namespace melleria.ExternalTools
 		{
 			if (PNode != null)
 			{
-				// Clear runs only when a Tool element exists. It also empties MenuEntry, Path,
-				// PostCondition and the others, which no attribute restores, so only Arguments,
+				// Clear runs only when a Tool element exists. Path, MenuEntry, PostCondition and
+				// UnitList keep their values across Clear; of the others only Arguments,
 				// PreCondition and Program can get values back. Any attribute not present ends up
 				// as an empty string.
+				string path = this.Path; string menuEntry = _MenuEntry; string postCondition = _PostCondition; string unitList = _UnitList;
 				Clear();
+				this.Path = path; _MenuEntry = menuEntry; _PostCondition = postCondition; _UnitList = unitList;
 				foreach (XmlAttribute Attr in PNode.Attributes)
 				{
 					// Attribute names are case-sensitive, and unknown attributes are skipped. If a
