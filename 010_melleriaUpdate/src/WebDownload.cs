@@ -305,8 +305,8 @@ namespace melleria.Update
 
                             case WebExceptionStatus.ProtocolError:
                                 // For an HTTP error status the server's response is put in
-                                // response briefly to read its code. The call below then sets
-                                // response back to null. The caller always gets null on failure.
+                                // response briefly to read its code, then closed. The call below
+                                // sets response back to null. The caller always gets null on failure.
                                 HttpWebResponse httpResponse = wex.Response as HttpWebResponse;
                                 if (httpResponse == null)
                                     return FireResponseWebException("ProtocolError: " + wex.Message, out response, wex);
@@ -315,7 +315,9 @@ namespace melleria.Update
                                 response = httpResponse;
                                 // The code is padded to three digits, for example 404 gives
                                 // "(404)".
-                                return FireResponseWebException("ProtocolError: (" + statuscode.ToString("D3") + ") " + httpResponse.StatusDescription, out response, wex);
+                                string message = "ProtocolError: (" + statuscode.ToString("D3") + ") " + httpResponse.StatusDescription;
+                                httpResponse.Close();
+                                return FireResponseWebException(message, out response, wex);
 
                             case WebExceptionStatus.ConnectionClosed:
                                 return FireResponseWebException("ConnectionClosed: The connection was prematurely closed.", out response, wex);
