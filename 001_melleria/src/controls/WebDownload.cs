@@ -48,6 +48,7 @@ namespace melleria
             }
             catch (Exception ex)
             {
+                (ex as WebException)?.Response?.Close();
                 OnLogging("WebDownload.CheckConnection() - " + url + " : " + ex.Message);
                 return false;
             }
@@ -87,6 +88,7 @@ namespace melleria
             }
             catch (Exception ex)
             {
+                (ex as WebException)?.Response?.Close();
                 OnLogging("WebDownload.Download() - " + url + " : " + ex.Message);
                 _IsBusy = false;
                 if (progress != null) progress(DownloadState.UrlNotExist, 0, 0);
