@@ -195,7 +195,7 @@ namespace melleria.Os32PlugIns.Output
             XmlNode current = GetNewNode("OutputItems");
             foreach (Output obj in mChildren.Values)
             {
-                current.AppendChild(obj.ToXml());
+                current.AppendChild(current.OwnerDocument.ImportNode(obj.ToXml(), true));
             }
             return current;
         }
