@@ -163,6 +163,7 @@ namespace melleria.Os32PlugIns.Monitor
 
             if (this._eParentFamilyType == eMonitorFamilyType.Single) return true;
 
+            if (this._StandardVersion.Length < 5) return false;
             string Keyword = this._StandardVersion.Substring(0, 5);
             if (this._eParentFamilyType == eMonitorFamilyType.Standard)
             {
