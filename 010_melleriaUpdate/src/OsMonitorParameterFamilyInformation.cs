@@ -184,6 +184,8 @@ namespace melleria.Update
             if (Parent == null) return;
             if (Source == null) return;
 
+            _Parent = Parent;
+            _VerwendungsType = Parent.VerwendungsType;
             _Name = Source.Name;
             // Family directory is the parent directory plus the family name, for example C:\List +
             // "AB123" gives C:\List\AB123.
