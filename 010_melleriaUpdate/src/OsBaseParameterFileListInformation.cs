@@ -202,9 +202,9 @@ namespace melleria.Update
                         {
                             if (fi.Firmwares.Count > 0)		// nur dann kommt eine Mindestinformationen zusammen
                             {
-                                // Add throws ArgumentException on a duplicate family within one
-                                // file; the exception passes to the caller.
-                                _Families.Add(key, fi);
+                                // A second family with the same five-character prefix within one
+                                // file is skipped.
+                                if (!_Families.ContainsKey(key)) _Families.Add(key, fi);
                             }
                         }
                     }

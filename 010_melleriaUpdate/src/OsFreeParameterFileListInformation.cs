@@ -152,7 +152,7 @@ namespace melleria.Update
                         {
                             if (AktFamilyInfo.Firmwares.Count > 0)
                             {
-                                _Families.Add(name, AktFamilyInfo);
+                                if (!_Families.ContainsKey(name)) _Families.Add(name, AktFamilyInfo);
                             }
                         }
                     }
