@@ -138,8 +138,18 @@ namespace melleria.Tests
             Assert.False(missing.CallerExit);
         }
 
-        [Fact]
-        public void UpdateIsFoundOnTheServer()
+        [Theory]
+        [InlineData("en-US")]
+        [InlineData("tr-TR")]
+        public void UpdateIsFoundOnTheServer(string culture)
+        {
+            System.Globalization.CultureInfo before = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(culture);
+            try { FindUpdateOnTheServer(); }
+            finally { Thread.CurrentThread.CurrentCulture = before; }
+        }
+
+        static void FindUpdateOnTheServer()
         {
             string root = NewScratch();
             DirectoryInfo updateDir = Directory.CreateDirectory(Path.Combine(root, "Update"));

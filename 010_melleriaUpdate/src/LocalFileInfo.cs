@@ -44,7 +44,7 @@ namespace melleria.Update
 
             foreach (XmlAttribute item in Root.Attributes)
             {
-                switch (item.Name.ToUpper())
+                switch (item.Name.ToUpperInvariant())
                 {
                     case "NAME":
                         {

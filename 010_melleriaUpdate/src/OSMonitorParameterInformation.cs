@@ -397,7 +397,7 @@ namespace melleria.Update
                 if (SplittetCharsOne[0].Length == 0) return false;
 
                 // 5.Test :  Test ist OsMonitorFile
-                if (!SplittetCharsOne[0].ToUpper().Equals("OSMONITORFILE")) return false;
+                if (!SplittetCharsOne[0].ToUpperInvariant().Equals("OSMONITORFILE")) return false;
 
                 // 6.Test :  Test FirmwareFamily
                 if (SplittetCharsOne[1].Length != 5) return false; // Wert != 5

@@ -191,7 +191,7 @@ namespace melleria.Update
 
             foreach (XmlNode xn in Root.ChildNodes)
             {
-                if (xn.Name.ToUpper().Equals("FAMILY"))
+                if (xn.Name.ToUpperInvariant().Equals("FAMILY"))
                 {
                     OsBaseParameterFamilyInformation fi = new OsBaseParameterFamilyInformation();
                     if (fi.Load(xn, this , ref _xmlHelper))

@@ -142,7 +142,7 @@ namespace melleria.Update
             _ParentDirectory = _Parent.DirectoryInfo;
             foreach (XmlNode AktNode in Root.ChildNodes )
             {
-                if (AktNode.Name.ToUpper().Equals("FAMILY"))
+                if (AktNode.Name.ToUpperInvariant().Equals("FAMILY"))
                 {
                     OsFreeparameterFamilyInformation AktFamilyInfo = new OsFreeparameterFamilyInformation();
                     if (AktFamilyInfo.Load(AktNode, this, ref _xmlHelper))

@@ -211,7 +211,7 @@ namespace melleria.Update
 
             foreach (XmlNode item in Root.ChildNodes)
             {
-                if (item.Name.ToUpper().Equals("FAMILY"))
+                if (item.Name.ToUpperInvariant().Equals("FAMILY"))
                 {
                     OsMonitorParameterFamilyInformation NewFamily = new OsMonitorParameterFamilyInformation();
                     

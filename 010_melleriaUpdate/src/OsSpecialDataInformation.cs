@@ -88,7 +88,7 @@ namespace melleria.Update
                 string[] partstosplit = fileparts[0].Split(new char[] { '_' });
                 if ((partstosplit.Length != 3) && (partstosplit.Length != 4)) { return false; }
                 if (partstosplit[0].Length == 0) { return false; }
-                if (!partstosplit[0].ToUpper().Equals("OSSPECIALDATA")) { return false; }
+                if (!partstosplit[0].ToUpperInvariant().Equals("OSSPECIALDATA")) { return false; }
 
                 if (partstosplit[1].Length != 5) { return false; }
                 if (!IsFirmwareFamily(partstosplit[1])) { return false; }

@@ -105,7 +105,7 @@ namespace melleria.Update
                 {
                     // Only the four names below, ignoring case, are kept; other entries are loaded
                     // and dropped.
-                    switch (e.Name.ToUpper())
+                    switch (e.Name.ToUpperInvariant())
                     {
                         case @"MONITOR":
                             // Verzeichnis ebenfalls für den Update und (vorher) Download einstellen

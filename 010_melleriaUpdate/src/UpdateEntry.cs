@@ -126,7 +126,7 @@ namespace melleria.Update
             foreach (XmlAttribute attr in Root.Attributes)
             {
                 // Attribute names are matched case-insensitively; unknown attributes are ignored.
-                switch (attr.Name.ToUpper())
+                switch (attr.Name.ToUpperInvariant())
                 {
                     case "NAME":
                         name = attr.Value;

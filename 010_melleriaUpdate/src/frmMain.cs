@@ -1499,7 +1499,7 @@ namespace melleria.Update
                         // The entry Name selects the handling, compared after ToUpper, so
                         // "Monitor" and "MONITOR" behave the same. An entry with any other name
                         // falls out of the switch, and no further entry is started.
-                        switch (_CurrentUpdateEntry.Name.ToUpper())
+                        switch (_CurrentUpdateEntry.Name.ToUpperInvariant())
                         {
                            
                             case "OSSPECIALDATA":
