@@ -124,7 +124,9 @@ namespace melleria.Update
             int last = p1.Length;
 
             UriFileName = p1[last - 1];
-            return UriFullName.Replace("/" + UriFileName, "");
+            // Only the last occurrence of "/" plus the file name is removed; a root URI keeps its text.
+            int idx = UriFileName == "/" ? -1 : UriFullName.LastIndexOf("/" + UriFileName, StringComparison.Ordinal);
+            return idx < 0 ? UriFullName : UriFullName.Remove(idx, UriFileName.Length + 1);
         }
         private string ParseFromUriFileName(Uri Uri)
         {

@@ -131,7 +131,9 @@ namespace melleria.Update
             int Segments = UriSegments.Length;
             filename = UriSegments[Segments - 1];
 
-            return erg.Replace(@"/" + filename, "");
+            // Only the last occurrence of "/" plus the file name is removed; a root URI keeps its text.
+            int idx = filename == "/" ? -1 : erg.LastIndexOf(@"/" + filename, StringComparison.Ordinal);
+            return idx < 0 ? erg : erg.Remove(idx, filename.Length + 1);
         }
 
 
