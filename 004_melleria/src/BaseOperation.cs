@@ -64,7 +64,7 @@ namespace melleria {
     {
       get
       {
-        return (object) null;
+        return null;
       }
     }
 

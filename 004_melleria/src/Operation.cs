@@ -9,7 +9,7 @@ namespace melleria {
   {
     private string _Name;
     private Func<int> _Execute;
-    private object _Data = (object) null;
+    private object _Data = null;
     private string _StartInfo;
     private string _ReadyInfo;
     private string _ErrorInfo;
@@ -37,13 +37,13 @@ namespace melleria {
     public Operation()
     {
       string str = string.Empty;
-      this.InitData(this.GetType().Name, (Func<int>) null, str, str, str, (object) null);
+      this.InitData(this.GetType().Name, null, str, str, str, null);
     }
 
     public Operation(string Name, Func<int> Execute)
     {
       string str = string.Empty;
-      this.InitData(Name, Execute, str, str, str, (object) null);
+      this.InitData(Name, Execute, str, str, str, null);
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ namespace melleria {
     public Operation(string Name, Func<int> Execute, string StartInfo, string ReadyInfo, string ErrorInfo)
     {
       string str = string.Empty;
-      this.InitData(Name, Execute, StartInfo, ReadyInfo, ErrorInfo, (object) null);
+      this.InitData(Name, Execute, StartInfo, ReadyInfo, ErrorInfo, null);
     }
 
     public Operation(string Name, Func<int> Execute, string StartInfo, string ReadyInfo, string ErrorInfo, object Data)

@@ -9,7 +9,7 @@ namespace melleria {
   {
     private string _Name;
     private Func<string, Action<string>, int> _Execute;
-    private object _Data = (object) null;
+    private object _Data = null;
     private string _StartInfo;
     private string _ReadyInfo;
     private string _ErrorInfo;
@@ -40,19 +40,19 @@ namespace melleria {
     public OperationWithUserInfos()
     {
       string str = string.Empty;
-      this.InitData(this.GetType().Name, (Func<string, Action<string>, int>) null, str, str, str, (object) null);
+      this.InitData(this.GetType().Name, null, str, str, str, null);
     }
 
     public OperationWithUserInfos(string Name, Func<string, Action<string>, int> Execute)
     {
       string str = string.Empty;
-      this.InitData(Name, Execute, str, str, str, (object) null);
+      this.InitData(Name, Execute, str, str, str, null);
     }
 
     public OperationWithUserInfos(string Name, Func<string, Action<string>, int> Execute, string StartInfo, string ReadyInfo, string ErrorInfo)
     {
       string str = string.Empty;
-      this.InitData(Name, Execute, StartInfo, ReadyInfo, ErrorInfo, (object) null);
+      this.InitData(Name, Execute, StartInfo, ReadyInfo, ErrorInfo, null);
     }
 
     public OperationWithUserInfos(string Name, Func<string, Action<string>, int> Execute, string StartInfo, string ReadyInfo, string ErrorInfo, object Data)

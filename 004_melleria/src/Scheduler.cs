@@ -47,7 +47,7 @@ namespace melleria {
     /// </summary>
     public IBaseOperation GetOperation(int WaitTime)
     {
-      IBaseOperation baseOperation = (IBaseOperation) null;
+      IBaseOperation baseOperation = null;
       if (this._IsBusy)
       {
         baseOperation = this._SchedulerQueue.Read(WaitTime);
@@ -90,7 +90,7 @@ namespace melleria {
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     /// <summary>
@@ -168,7 +168,7 @@ namespace melleria {
       public void Dispose()
       {
         this.Dispose(true);
-        GC.SuppressFinalize((object) this);
+        GC.SuppressFinalize(this);
       }
 
       protected virtual void Dispose(bool disposing)
@@ -199,7 +199,7 @@ namespace melleria {
 
       public IBaseOperation Read()
       {
-        IBaseOperation baseOperation = (IBaseOperation) null;
+        IBaseOperation baseOperation = null;
         if (this._SchedulerQueue.Count == 0)
           this._OperationArrivedEvent.WaitOne();
         lock (this._Mutex)
@@ -212,7 +212,7 @@ namespace melleria {
 
       public IBaseOperation Read(int WaitTime)
       {
-        IBaseOperation baseOperation = (IBaseOperation) null;
+        IBaseOperation baseOperation = null;
         // Zero or less becomes -1, which WaitOne treats as an infinite wait.
         if (WaitTime < 1)
           WaitTime = -1;

@@ -67,7 +67,7 @@ namespace melleria {
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     protected virtual void Dispose(bool disposing)
@@ -91,7 +91,7 @@ namespace melleria {
     {
       // The object cast allows a null check on an unconstrained T. Value types are never null, so
       // they are always accepted.
-      if ((object) Entry == null)
+      if (Entry == null)
         return false;
       lock (this.mMutex)
       {

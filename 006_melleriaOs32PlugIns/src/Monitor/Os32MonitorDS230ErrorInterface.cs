@@ -99,7 +99,7 @@ namespace melleria.Os32PlugIns.Monitor
             TreeNode RootNode = Target.Nodes.Add(Errorlist.Name, Errorlist.Name);
             RootNode.SelectedImageKey = "gruen";
             RootNode.ImageKey = "gruen";
-            RootNode.Tag = (object)Errorlist;
+            RootNode.Tag = Errorlist;
             // Here the list itself is subscribed, so its value drives the root node colour.
             Errorlist.ValueChanged += this.Update;
 
@@ -133,7 +133,7 @@ namespace melleria.Os32PlugIns.Monitor
                     EntryNode.ImageKey = "gruen";
                     // New nodes start green, so the tooltip starts with the off text to match.
                     EntryNode.ToolTipText = DataEntry.OffText;
-                    EntryNode.Tag = (object)DataEntry;
+                    EntryNode.Tag = DataEntry;
                 }
             }
             Target.ExpandAll();

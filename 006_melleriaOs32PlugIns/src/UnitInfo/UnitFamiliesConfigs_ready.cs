@@ -68,10 +68,10 @@ namespace melleria.Os32PlugIns.UnitInfo
 			mFileName = mDefaultFileName;
 			mPath = "";
 
-			mUnitFamilies     = new UnitFamilies((object)this);
-			mUnitFamiliesList = new UnitFamiliesList((object)this);
-			mAdjust           = new Adjust((object)this);
-			_SerialConfigs    = new SerialConfigsDataList((object)this);
+			mUnitFamilies     = new UnitFamilies(this);
+			mUnitFamiliesList = new UnitFamiliesList(this);
+			mAdjust           = new Adjust(this);
+			_SerialConfigs    = new SerialConfigsDataList(this);
 		} 
 		#endregion
 
