@@ -145,7 +145,7 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
             mNodeTextBoxName.EditEnabled = false;
 
             // The name column's tooltip shows the parameter code and the safety flag.
-            mNodeTextBoxName.ToolTipProvider = new ToolTipProvider2();
+            mNodeTextBoxName.ToolTipProvider = new ToolTipProviderCode();
             mNodeTextBoxName.EditorShowing += ShowEditor;
 
             /////////////////////////////////////////////////////////////////
@@ -551,7 +551,7 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
 
 
 
-        private class ToolTipProvider2 : IToolTipProvider
+        private class ToolTipProviderCode : IToolTipProvider
         {
 
             public string GetToolTip(TreeNodeAdv node)
