@@ -49,6 +49,13 @@ namespace melleria.Tests
             string Tools = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Os60", "ExternalTools");
             WriteTool(Path.Combine(Tools, "ForZP210"), "For ZP210", "DS230, ZP210");
             WriteTool(Path.Combine(Tools, "ForDS230"), "For DS230", "DS230");
+            // A tool that disables the window while it runs, named with a blank after the comma.
+            string Spaced = Path.Combine(Tools, "Spaced");
+            WriteTool(Spaced, "Spaced", "All");
+            string Settings = Path.Combine(Spaced, "Os60_ExternalTool.xml");
+            File.WriteAllText(Settings, File.ReadAllText(Settings).Replace("PreCondition=\"\" PostCondition=\"\"", "PreCondition=\"Disable\" PostCondition=\"Connecting, Enable\""));
+            File.WriteAllText(Path.Combine(Spaced, "t.sh"), "#!/bin/sh\nexit 0\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(Spaced, "t.sh")).WaitForExit();
 
             using (MainForm Window = new MainForm())
             {
@@ -62,6 +69,12 @@ namespace melleria.Tests
                 StatusStrip Status = Window.Controls.OfType<StatusStrip>().Single();
                 Assert.Equal("Unit: ZP210-01", Status.Items[0].Text);
                 Assert.Equal("Firmware: ZP21001A", Status.Items[1].Text);
+
+                // At the tool's end the window is enabled again.
+                Item(Menu.DropDown, "Spaced").PerformClick();
+                Assert.False(Window.Enabled);
+                WaitFor(() => Window.Enabled);
+                Assert.True(Window.Enabled);
             }
             Directory.Delete(Tools, true);
         }
