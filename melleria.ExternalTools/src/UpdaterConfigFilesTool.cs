@@ -597,12 +597,10 @@ namespace melleria.ExternalTools
 			if (PNode != null)
 			{
 				// Clear runs only when a Tool element exists. Path, MenuEntry, PostCondition and
-				// UnitList keep their values across Clear; of the others only Arguments,
+				// UnitList keep their values, as Clear leaves them; of the others only Arguments,
 				// PreCondition and Program can get values back. Any attribute not present ends up
 				// as an empty string.
-				string path = this.Path; string menuEntry = _MenuEntry; string postCondition = _PostCondition; string unitList = _UnitList;
 				Clear();
-				this.Path = path; _MenuEntry = menuEntry; _PostCondition = postCondition; _UnitList = unitList;
 				foreach (XmlAttribute Attr in PNode.Attributes)
 				{
 					// Attribute names are case-sensitive, and unknown attributes are skipped. If a
@@ -654,14 +652,8 @@ namespace melleria.ExternalTools
 		{
 			_ActivationRequirement = "";
 			_Arguments = "";
-			// The menu text is only cleared in the field. The visible menu item keeps its old text
-			// until MenuEntry is set again.
-			_MenuEntry = "";
-			Path = "";
 			_PreCondition = "";
-			_PostCondition = "";
 			_Program = "";
-			_UnitList = "";
 		}
 		#endregion
 	}

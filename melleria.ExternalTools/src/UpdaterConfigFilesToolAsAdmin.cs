@@ -410,10 +410,8 @@ namespace melleria.ExternalTools {
             if (PNode != null) {
                 // Clear runs before the attributes are read, so every field not named in the Tool
                 // element ends up empty rather than keeping its default. Path, MenuEntry,
-                // PostCondition and UnitList keep their values across Clear.
-                string path = this.Path; string menuEntry = _MenuEntry; string postCondition = _PostCondition; string unitList = _UnitList;
+                // PostCondition and UnitList keep their values, as Clear leaves them.
                 Clear();
-                this.Path = path; _MenuEntry = menuEntry; _PostCondition = postCondition; _UnitList = unitList;
                 foreach (XmlAttribute attr in PNode.Attributes) {
                     switch (attr.Name) {
                         case "Arguments":
@@ -447,7 +445,7 @@ namespace melleria.ExternalTools {
         }
         private void Clear() {
             _ActivationRequirement = "";
-            _Arguments = ""; _MenuEntry = ""; this.Path = ""; _PreCondition = ""; _PostCondition = ""; _Program = ""; _UnitList = "";
+            _Arguments = ""; _PreCondition = ""; _Program = "";
         }
         #endregion
     }
