@@ -172,20 +172,48 @@ namespace melleria.Tests
         [Fact]
         public void ANewFirmwareOfAFamilyTheUserAlreadyHasIsCopiedIntoTheUsersMonitorFiles()
         {
-            // The update's source is the monitor folder beside the program; under the test runner
-            // that is not beside the runner, so the handler is pointed at it.
             string Source = Path.Combine(Folder, "Monitoring", "Monitor");
             string Target = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Os100", "Monitoring", "Monitor");
             string Firmware = Path.Combine(Target, "DS230", "OsMonitorFile_DS230_DS23004A.xml");
             File.Move(Firmware, Firmware.Replace("DS23004A", "DS23003A"));
             File.WriteAllText(Path.Combine(Target, "Os100Monitor.xml"), File.ReadAllText(Path.Combine(Source, "Os100Monitor.xml")).Replace("DS23004A", "DS23003A"));
+
+            Assert.True(Update(Source));
+            Assert.True(File.Exists(Firmware));
+            Assert.Contains("DS23004A", File.ReadAllText(Path.Combine(Target, "Os100Monitor.xml")));
+        }
+
+        [Fact]
+        public void ASourceListNamingAFamilyTwiceStillGetsTheMonitorFilesCopied()
+        {
+            string Source = Path.Combine(Path.GetTempPath(), "MonitorTestsSource");
+            string Target = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Os100");
+            if (Directory.Exists(Source)) Directory.Delete(Source, true);
+            Directory.Delete(Target, true);
+            foreach (string Entry in Directory.GetFiles(Path.Combine(Folder, "Monitoring", "Monitor"), "*.xml", SearchOption.AllDirectories))
+            {
+                string Copy = Source + Entry.Substring(Path.Combine(Folder, "Monitoring", "Monitor").Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(Copy));
+                File.Copy(Entry, Copy);
+            }
+            string List = Path.Combine(Source, "Os100Monitor.xml");
+            File.WriteAllText(List, File.ReadAllText(List).Replace("</FileList>", "<Family Name=\"ZP210\"><Firmware Name=\"ZP21001A\" FileName=\"OsMonitorFile_ZP210_ZP21001A.xml\" /></Family></FileList>"));
+
+            Assert.True(Update(Source));
+            Assert.True(File.Exists(Path.Combine(Target, "Monitoring", "Monitor", "Os100Monitor.xml")));
+            Assert.True(File.Exists(Path.Combine(Target, "Monitoring", "Monitor", "ZP210", "OsMonitorFile_ZP210_ZP21001A.xml")));
+        }
+
+        /// <summary>
+        /// The program's update of the user's monitor files from the folder Source instead of the one
+        /// beside the program (under the test runner that is not beside the runner).
+        /// </summary>
+        static bool Update(string Source)
+        {
             OS100MonitorConfigFileUpdateHandler Handler = new OS100MonitorConfigFileUpdateHandler();
             typeof(OS100MonitorConfigFileUpdateHandler).GetField("_SourceMonitorDir", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Handler, new DirectoryInfo(Source));
             typeof(OS100MonitorConfigFileUpdateHandler).GetField("_SourceFileList", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Handler, new FileInfo(Path.Combine(Source, "Os100Monitor.xml")));
-
-            Assert.True(Handler.Update());
-            Assert.True(File.Exists(Firmware));
-            Assert.Contains("DS23004A", File.ReadAllText(Path.Combine(Target, "Os100Monitor.xml")));
+            return Handler.Update();
         }
     }
 }

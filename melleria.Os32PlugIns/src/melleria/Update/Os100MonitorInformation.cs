@@ -366,7 +366,7 @@ namespace melleria.Update
 				{
 					return false;
 				}
-				if (!basesplit[0].ToUpper().Equals("OSMONITORFILE"))
+				if (!basesplit[0].ToUpperInvariant().Equals("OSMONITORFILE"))
 				{
 					return false;
 				}

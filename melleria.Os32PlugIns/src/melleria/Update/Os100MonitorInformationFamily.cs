@@ -161,8 +161,11 @@ namespace melleria.Update
 			{
 				return;
 			}
+			_Parent = Parent;
+			_VerwendungsType = Parent.VerwendungsType;
 			_Name = Source.Name;
-			// Copies only name and directory; firmwares, parent and usage are not taken over.
+			// Copies name and directory and takes the parent and its usage; firmwares are not
+			// taken over.
 			_DirectoryInfo = new DirectoryInfo(Parent.ParentDirectory.FullName + "\\" + _Name);
 		}
 		#region Public Members

@@ -174,7 +174,7 @@ namespace melleria.Update
 			#region Families
 			foreach (XmlNode xmlfamily in Root.ChildNodes)
 			{
-				if (xmlfamily.Name.ToUpper().Equals("FAMILY"))
+				if (xmlfamily.Name.ToUpperInvariant().Equals("FAMILY"))
 				{
 					Os100MonitorInformationFamily family = new Os100MonitorInformationFamily();
 					if (family.Load(xmlfamily, this, ref _xmlHelper))
@@ -186,10 +186,10 @@ namespace melleria.Update
 						{
 							if (family.Firmwares.Count > 0)
 							{
-								// Add throws on a duplicate key; the comparer also treats invalid
-								// names as equal, so a second invalid family name collides as
-								// well.
-								_Families.Add(key, family);
+								// A second family of the same name is skipped; the comparer also
+								// treats invalid names as equal, so a second invalid family name
+								// is skipped as well.
+								if (!_Families.ContainsKey(key)) _Families.Add(key, family);
 							}
 						}
 					}
