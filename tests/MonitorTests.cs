@@ -26,13 +26,7 @@ namespace melleria.Tests
 
         public MonitorTests()
         {
-            string Target = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Os100", "Monitoring", "Monitor");
-            foreach (string Source in Directory.GetFiles(Path.Combine(Folder, "Monitoring", "Monitor"), "*.xml", SearchOption.AllDirectories))
-            {
-                string File = Path.Combine(Target, Source.Substring(Path.Combine(Folder, "Monitoring", "Monitor").Length + 1));
-                Directory.CreateDirectory(Path.GetDirectoryName(File));
-                System.IO.File.Copy(Source, File, true);
-            }
+            CopyMonitorFiles(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Os100", "Monitoring", "Monitor"));
             Host = new Os32Interface();
             Host.InitShowEditorTool(View => Monitor = View);
             Host.MenuMonitor.DropDownItems[0].PerformClick();
@@ -42,6 +36,19 @@ namespace melleria.Tests
         public void Dispose()
         {
             Host.Dispose();
+        }
+
+        /// <summary>
+        /// The sample monitor files beside the program, copied into the folder Target.
+        /// </summary>
+        static void CopyMonitorFiles(string Target)
+        {
+            foreach (string Source in Directory.GetFiles(Path.Combine(Folder, "Monitoring", "Monitor"), "*.xml", SearchOption.AllDirectories))
+            {
+                string File = Path.Combine(Target, Source.Substring(Path.Combine(Folder, "Monitoring", "Monitor").Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(File));
+                System.IO.File.Copy(Source, File, true);
+            }
         }
 
         /// <summary>
@@ -188,14 +195,8 @@ namespace melleria.Tests
         {
             string Source = Path.Combine(Path.GetTempPath(), "MonitorTestsSource");
             string Target = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Os100");
-            if (Directory.Exists(Source)) Directory.Delete(Source, true);
             Directory.Delete(Target, true);
-            foreach (string Entry in Directory.GetFiles(Path.Combine(Folder, "Monitoring", "Monitor"), "*.xml", SearchOption.AllDirectories))
-            {
-                string Copy = Source + Entry.Substring(Path.Combine(Folder, "Monitoring", "Monitor").Length);
-                Directory.CreateDirectory(Path.GetDirectoryName(Copy));
-                File.Copy(Entry, Copy);
-            }
+            CopyMonitorFiles(Source);
             string List = Path.Combine(Source, "Os100Monitor.xml");
             File.WriteAllText(List, File.ReadAllText(List).Replace("</FileList>", "<Family Name=\"ZP210\"><Firmware Name=\"ZP21001A\" FileName=\"OsMonitorFile_ZP210_ZP21001A.xml\" /></Family></FileList>"));
 
