@@ -1,4 +1,4 @@
 using Xunit;
 
-// Several tests share the scratch Documents folder (HOME) and the wrapper's static mail pipe.
+// Several tests share the scratch Documents folder (HOME).
 [assembly: CollectionBehavior(DisableTestParallelization = true)]

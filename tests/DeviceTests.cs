@@ -40,6 +40,8 @@ namespace melleria.Tests
             Connect(UnitFile);
             int Number;
             string Text;
+            // Another wrapper, made and released, leaves this one's pipe to the unit.
+            new Os32FileWrapper().Dispose();
 
             Assert.True(Wrapper.Ping());
             Assert.Equal(1, Wrapper.Read("01", out Number));

@@ -136,16 +136,16 @@ namespace melleria.Tests
         }
 
         [Fact]
-        public void ACompanySettingWithoutAllItsAttributesIsRefusedAndAnUpdateUrlKeepsItsPort()
+        public void ACompanySettingWithoutAllItsAttributesIsRefusedAndItsUrlsKeepPortQueryAndFragment()
         {
             XmlDocument Doc = new XmlDocument();
-            Doc.LoadXml("<Company CompanyId=\"07\" Name=\"N\" Address=\"A\" WebPage=\"www.example.org\" UpdateUrl=\"http://127.0.0.1:8009/docs/\" Picture=\"\" Icon=\"\" />");
+            Doc.LoadXml("<Company CompanyId=\"07\" Name=\"N\" Address=\"A\" WebPage=\"www.example.org/shop?lang=en#top\" UpdateUrl=\"http://127.0.0.1:8009/docs/\" Picture=\"\" Icon=\"\" />");
             Company Complete = new Company();
 
             Assert.True(Complete.LoadXml(Doc.DocumentElement));
             Assert.Equal("07", Complete.CompanyId);
             Assert.Equal("http://127.0.0.1:8009/docs/", Complete.UpdateUrl.AbsoluteUri);
-            Assert.Equal("http://www.example.org", Complete.WebPage);
+            Assert.Equal("http://www.example.org/shop?lang=en#top", Complete.WebPage);
 
             Doc.DocumentElement.RemoveAttribute("Icon");
             Assert.False(new Company().LoadXml(Doc.DocumentElement));

@@ -112,7 +112,7 @@ namespace melleria.Tests
             VariablenStandard2 Drive = Unit.VariablenList.Entries[0];
             Drive[3].IsUsed = true;
             Drive[3].DisplayFormat = VariableFormat.eVariableDisplayFormat.Hex;
-            Find<Os32MonitorPN350Interface>(Monitor).Os32MonitorPlugin.Save();
+            Assert.True(Find<Os32MonitorPN350Interface>(Monitor).Os32MonitorPlugin.Save());
             Assert.Contains("FileName=\"OsMonitorFile_PN350-01_PN35001A.xml\"", File.ReadAllText(Path.Combine(MonitorFolder, "Os100MonitorStandard2.xml")));
 
             Host.Dispose();

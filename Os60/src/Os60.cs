@@ -342,6 +342,10 @@ namespace melleria
             if (Tester.HasPath )
                 Uri += Tester.Path;
 
+            // The query is part of Path already (the parser leaves it there); the fragment is added.
+            if (Tester.HasFragment)
+                Uri += UriTester.cFragmentDelimeter + Tester.Fragment;
+
 
             if (string.IsNullOrEmpty(UriString))
                 return Uri; ;

@@ -8,7 +8,7 @@
 //   SerialControlStandIn device = new SerialControlStandIn();
 //   device.Load(Path.Combine(Application.StartupPath, "Os32Unit.xml")); // false: no file, a silent unit
 //   device.SerialConfigs = unitFamilies.SerialConfigs;  // optional: the families' port settings
-//   device.MailBox = wrapper.MailBox;                    // after the last wrapper was created
+//   device.MailBox = wrapper.MailBox;                    // the device end of that wrapper's pipe
 //   wrapper.Device = device;
 //   device.Open();
 //   ...

@@ -62,6 +62,15 @@ namespace melleria.Update
             // root as well.
             _FileList.SetRootUrl(Root);
             _ConfigFileUrl = SetConfigFileUrl(Root, _ConfigFileName);
+            // A downloader made by the constructor is made again for the new URL; DownloadEvents
+            // stays, so its subscribers keep their events.
+            if (_WebFileDownload != null)
+            {
+                _WebFileDownload = new WebLoaderFile(_ConfigFileName, _ConfigFileUrl.AbsoluteUri, _DownloadDir);
+                _WebFileDownload.DownLoadProgress += new melleria.Update.DownLoadProgressEventHandler(_DownloadEvents.OnDownLoadProgress);
+                _WebFileDownload.DownloadEnd += new EventHandler(_DownloadEvents.OnDownloadEnd);
+                _WebFileDownload.DownloadError += new ErrorEventHandler(_DownloadEvents.OnDownloadError);
+            }
         }
         private Uri SetConfigFileUrl(Uri Root, string FileName)
         {

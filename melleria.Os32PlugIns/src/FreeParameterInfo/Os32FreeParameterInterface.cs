@@ -189,8 +189,9 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
 
         /// <summary>
         /// Menues may be null: the load menu item passes null to empty the tree before a load.
-        /// Every call builds a new model. The safety flag, callbacks and settings are copied onto
-        /// it before it is assigned to the tree, so the first redraw already shows them.
+        /// Every call builds a new model and disposes the one before. The safety flag, callbacks
+        /// and settings are copied onto it before it is assigned to the tree, so the first redraw
+        /// already shows them.
         /// </summary>
         public void UpdateTree(Os32PlugIns.FreeParameterInfo.FreeParameterMenues Menues)
         {
@@ -200,6 +201,7 @@ namespace melleria.Os32PlugIns.FreeParameterInfo
                 return;
             }
 
+            _Model.Dispose();
             _Model = new Model.ParameterListModel(Menues);
             _Model.UserMessageBox = UserMessageBox;
             _Model.UpdateIsSafety(_IsSafety);

@@ -23,8 +23,8 @@ namespace melleria.Os32PlugIns.Monitor
         }
 
         /// <summary>
-        /// Setting Value rewrites DisplayValue in decimal, whatever DisplayFormat is. Set
-        /// DisplayFormat to Decimal before reading the text back, or it is parsed differently.
+        /// Setting Value rewrites DisplayValue in the current DisplayFormat, so the text parses back
+        /// to the same number.
         /// </summary>
         public ulong Value
         {
@@ -32,7 +32,18 @@ namespace melleria.Os32PlugIns.Monitor
             set
             {
                 mValue = value;
-                mDisplayValue = mValue.ToString();
+                switch (mDisplayFormat)
+                {
+                    case eDisplayFormat.Hex:
+                        mDisplayValue = mValue.ToString("X");
+                        break;
+                    case eDisplayFormat.Decimal:
+                        mDisplayValue = mValue.ToString();
+                        break;
+                    default:
+                        mDisplayValue = Convert.ToString((long)mValue, 2);
+                        break;
+                }
             }
         }
 

@@ -147,14 +147,15 @@ namespace melleria.Os32PlugIns.Monitor
 
         #region "Clone"
         /// <summary>
-        /// Returns a MonitorUnitBase, not a MonitorDS230ErrorUnit, sized to the current variable
-        /// count.
+        /// Returns a new MonitorDS230ErrorUnit with the names and versions of this one, its error
+        /// list (the same object) and a copy of its variables, attached to the new unit.
         /// </summary>
         public object Clone()
         {
-            MonitorUnitBase NewUnit = new MonitorUnitBase(_Name, _Variablen.Children.Count);
-            VariablenBase NewVariablen = (VariablenBase)_Variablen.Clone();
+            MonitorDS230ErrorUnit NewUnit = (MonitorDS230ErrorUnit)MemberwiseClone();
+            Variablen NewVariablen = new Variablen(_Variablen);
             NewVariablen.Parent = NewUnit;
+            NewUnit._Variablen = NewVariablen;
 
             return NewUnit;
         }

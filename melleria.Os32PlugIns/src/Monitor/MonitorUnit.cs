@@ -448,16 +448,17 @@ namespace melleria.Os32PlugIns.Monitor
         }
 
         /// <summary>
-        /// Returns a new MonitorUnitBase sized to the current variable count. The cloned variable
-        /// list only gets its parent set and is not attached to the returned unit.
+        /// Returns a new MonitorUnit with the names and versions of this one and a copy of its
+        /// variables, attached to the new unit.
         /// </summary>
         public object Clone()
         {
-            MonitorUnitBase umb;
-            umb = new MonitorUnitBase(_Name, _Variablen.Children.Count);
-            VariablenBase vb;
-            vb = (VariablenBase)_Variablen.Clone();
+            MonitorUnit umb;
+            umb = (MonitorUnit)MemberwiseClone();
+            Variablen vb;
+            vb = new Variablen(_Variablen);
             vb.Parent = umb;
+            umb._Variablen = vb;
             return umb;
         }
 

@@ -86,15 +86,15 @@ namespace melleria.Os32PlugIns.Monitor
         }
 
         /// <summary>
-        /// The state passes through Init and ends as Absent. It becomes Ready only when IsActive is
-        /// set to true.
+        /// The state passes through Init and ends as Absent, with IsActive false. It becomes Ready
+        /// only when IsActive is set to true.
         /// </summary>
         void InitData(string Name)
         {
             mState = eChildState.Init;
 
             this.mName = Name;
-            this.mIsActive = true;
+            this.mIsActive = false;
             this.mParent = null;
             this.mFileWrapper = null;
             this.mUnitFamily = null;

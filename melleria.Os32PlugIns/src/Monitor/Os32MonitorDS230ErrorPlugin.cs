@@ -280,11 +280,11 @@ namespace melleria.Os32PlugIns.Monitor
        
         void InitData(string Name)
         {
-            // The state ends as inactive even though mIsActive is set to true, so CycleUpdate does
-            // nothing until IsActive is assigned.
+            // The state ends as inactive, as IsActive does, so CycleUpdate does nothing until
+            // IsActive is set to true.
             this.mState = eChildState.IsLoading;
             this.mName = Name;
-            this.mIsActive = true;
+            this.mIsActive = false;
             this.mParent = null;
             this.mFileWrapper = null;
             this.mUnitFamily = null;

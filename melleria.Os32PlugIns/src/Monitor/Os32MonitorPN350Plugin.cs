@@ -547,12 +547,11 @@ namespace melleria.Os32PlugIns.Monitor
         }
 
         /// <summary>
-        /// Saves the family list but always returns false whatever the save result.
+        /// Saves the family list and returns whether its list file was written.
         /// </summary>
         public bool Save()
         {
-            _OsMonitorUnitFamilyList.Save();
-            return false;
+            return _OsMonitorUnitFamilyList.Save();
         }
 
         #region Initialisierung der Monitorvariable

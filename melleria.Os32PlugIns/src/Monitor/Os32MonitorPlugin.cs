@@ -322,13 +322,12 @@ namespace melleria.Os32PlugIns.Monitor
 
         private void InitData(string Name)
         {
-            // Fields are written directly, not through IsActive. A new plugin therefore reports
-            // IsActive true while State is Idle, and CycleUpdate reads nothing until IsActive is
-            // assigned.
+            // Fields are written directly, not through IsActive. A new plugin is inactive and
+            // Idle, and CycleUpdate reads nothing until IsActive is set to true.
             mState = eChildState.Initialize;
 
             mName = Name;
-            mIsActive = true;
+            mIsActive = false;
             mParent = null;
             mFileWrapper = null;
             mUnitFamily = null;

@@ -477,7 +477,7 @@ namespace melleria.Os32PlugIns.Monitor
             return _FileList;
         }
         /// <summary>
-        /// Always returns true, whether each family save or the main list save succeeded or failed.
+        /// Saves each family, then the main list; the result is that of the main list.
         /// </summary>
         public bool Save()
         {
@@ -486,8 +486,7 @@ namespace melleria.Os32PlugIns.Monitor
                 _Familiy.Save();
             }
 
-            SaveMainList();
-            return true;
+            return SaveMainList();
 
 
         }

@@ -438,8 +438,8 @@ namespace melleria.Os32PlugIns.Monitor
         }
 
         /// <summary>
-        /// Saves each non-standard family's own file, then the main file list; the result is true
-        /// even when the list fails to save.
+        /// Saves each non-standard family's own file, then the main file list; the result is that
+        /// of the list.
         /// </summary>
         public bool Save()
         {
@@ -456,11 +456,7 @@ namespace melleria.Os32PlugIns.Monitor
 
             }
 
-            SaveMainList();
-
-
-
-            return true;
+            return SaveMainList();
         }
 
         private bool LoadMonitorVariablesFromUnit(ref OsMonitorUnitFamilyStandard2 newFamily)

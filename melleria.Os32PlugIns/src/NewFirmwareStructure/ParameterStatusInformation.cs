@@ -50,8 +50,8 @@ namespace melleria.Os32PlugIns.NewFirmwareStructure
         }
 
         /// <summary>
-        /// Bits 0–11 are single flags, bits 12–17 are the sub-text number, bit 18 is the scale flag
-        /// and bits 19–22 are the scale array number.
+        /// Bits 0–11 are single flags, bits 12–17 are the sub-text number, bit 18 is the scale flag,
+        /// bits 19–22 are the scale array number and bits 25–27 the decimal point display.
         /// </summary>
         public void SetParameterStatus(UInt32 value)
         {
@@ -174,9 +174,8 @@ namespace melleria.Os32PlugIns.NewFirmwareStructure
             // Four bits, so 0–15; for example 0x00180000 gives 3.
             _Scal_Array_Nr = (v2 >> 19);
 
-            int v3 = (int)(_RawParameterStatus & 0x00780000);
-            // This uses the same mask as Scal_Array_Nr and shifts it by 25, which clears all four
-            // masked bits, so the result is always 0.
+            int v3 = (int)(_RawParameterStatus & 0x0E000000);
+            // Three bits, so 0–7; for example 0x04000000 gives 2.
             _DEC_POINT2_DISP = (v3 >> 25);
 
             _HasParameterStatusInformation = true;

@@ -35,10 +35,9 @@ namespace melleria.Os32PlugIns.Wrapper
         UnitId mOsFilename;
         int _Ping5TimesCounter = 0;
         /// <summary>
-        /// Static, so every instance shares one pipe. Each constructor replaces it and Dispose
-        /// nulls it, so both affect all live wrappers.
+        /// Each wrapper has its own pipe, made by its constructor and released by its Dispose.
         /// </summary>
-        static MailBoxPipe mMailPipe;
+        MailBoxPipe mMailPipe;
         UnitFamily mUnitFamily;
         AutoResetEvent mAutoEvents;
         bool _disposed = false;
@@ -238,8 +237,8 @@ namespace melleria.Os32PlugIns.Wrapper
             get { return mOsFilename; }
         }
         /// <summary>
-        /// Throws NullReferenceException after any instance has been disposed, because the pipe is
-        /// static and is nulled then.
+        /// Throws NullReferenceException after this wrapper has been disposed, because its pipe is
+        /// nulled then.
         /// </summary>
         public IMailBox MailBox
         {
@@ -279,8 +278,6 @@ namespace melleria.Os32PlugIns.Wrapper
             // Name is seen by FileName as well.
             mOsFilename = new UnitId(11);
             _FileName = new Os32FileName(ref mOsFilename);
-            // Replaces the shared static pipe. Any reply waiting in the previous pipe is no longer
-            // reachable through this class.
             mMailPipe = new MailBoxPipe();
             mAutoEvents = new AutoResetEvent(false);
 
@@ -345,7 +342,7 @@ namespace melleria.Os32PlugIns.Wrapper
             int error;
 
             // The lock is static, so all instances share it. Only one request and reply pair is
-            // ever in flight, which fits the single static mailbox pipe.
+            // ever in flight.
             lock (mSendAndWaitForResonseLockObject)
             {
                 ReceiveMsg = new MessageBase();

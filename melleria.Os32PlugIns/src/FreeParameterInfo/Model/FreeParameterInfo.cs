@@ -408,8 +408,8 @@ namespace melleria.Os32PlugIns.FreeParameterInfo.Model
         }
 
         /// <summary>
-        /// Disposal happens once. Repeat calls do nothing, and the menu controls are disposed only
-        /// on the explicit Dispose path.
+        /// Disposal happens once. Repeat calls do nothing, and the parameter's handlers and the
+        /// menu controls are released only on the explicit Dispose path.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -417,6 +417,11 @@ namespace melleria.Os32PlugIns.FreeParameterInfo.Model
             {
                 if (disposing)
                 {
+                    if (mParameter != null)
+                    {
+                        mParameter.ValueChanged -= new EventHandler(mParameter_ValueChanged);
+                        mParameter.ParameterStatusChanged -= new EventHandler(mParameter_ParameterStatusChanged);
+                    }
                     readToolStripMenuItem.Dispose();
                     _ContextMenuStrip.Dispose();
                 }
@@ -658,6 +663,8 @@ namespace melleria.Os32PlugIns.FreeParameterInfo.Model
         private Action<object> _UpdateControl = null;
         private Func<string, string, MessageBoxButtons, DialogResult> _UserMessageBox = null;
         private bool _IsSafety = false;
+        // Every ParameterItem that GetChildren made, released with the model.
+        private List<ParameterItem> _Items = new List<ParameterItem>();
 
         public ParameterListModel()
         {
@@ -874,6 +881,7 @@ namespace melleria.Os32PlugIns.FreeParameterInfo.Model
                             pi.Scheduler = ppi.Scheduler;
                             pi.ItemChanged += new EventHandler(OnItemChanged);
                             pi.UpdateIsSafety(_IsSafety);
+                            _Items.Add(pi);
                             if (mShowAll)
                             {
                                 items.Add(pi);
@@ -1083,13 +1091,18 @@ namespace melleria.Os32PlugIns.FreeParameterInfo.Model
         }
 
         /// <summary>
-        /// Only the update worker is disposed here.
+        /// Disposes the update worker and the items made by GetChildren, which lets go of their
+        /// parameters' events.
         /// </summary>
         public void Dispose()
         {
             if (mUpdateWorker != null)
             {
                 mUpdateWorker.Dispose();
+            }
+            foreach (ParameterItem Item in _Items)
+            {
+                Item.Dispose();
             }
         }
         #endregion

@@ -29,10 +29,12 @@ namespace melleria.Os32PlugIns.Tools.Printing
         /// <summary>
         /// Shows the preview dialog, which renders the document itself; when it closes with OK, the
         /// document is printed again on the background worker. A plain print controller (no status
-        /// window) replaces the one an earlier print left on the document.
+        /// window) replaces the one an earlier print left on the document. Nothing is done while
+        /// the worker still prints, as both would lay out the same document.
         /// </summary>
         public void PrintPreview()
         {
+            if (_Worker.IsBusy) return;
             _PrintDocument.PrintController = new StandardPrintController();
             _PrintPreviewDialog.Document = _PrintDocument;
             if (_PrintPreviewDialog.ShowDialog() == DialogResult.OK)
@@ -42,11 +44,12 @@ namespace melleria.Os32PlugIns.Tools.Printing
         }
 
         /// <summary>
-        /// The print job runs on the background worker. Calling this again while the worker is busy
-        /// makes RunWorkerAsync throw an InvalidOperationException.
+        /// The print job runs on the background worker. Nothing is done while the worker still
+        /// prints an earlier job.
         /// </summary>
         public void Print()
         {
+            if (_Worker.IsBusy) return;
             _PrintDialog.Document = _PrintDocument;
             if(_PrintDialog.ShowDialog() == DialogResult.OK)
             {
